@@ -158,7 +158,7 @@ public class builderHUD : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator audioManager(string name, float delay){
+	public IEnumerator audioManager(string name, float delay = 0f){
 		yield return new WaitForSeconds (delay);
 		switch (name) {
 		case "tree_fall_down":
