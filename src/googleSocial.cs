@@ -25,5 +25,7 @@ public class googleSocial : MonoBehaviour {
 
     public void rateUs() {
         string appPackageName = "market://details?id=com.solratec.destroyit";
+        Application.OpenURL(appPackageName);
+        PlayerPrefs.SetInt("googleRated", 1);
     }
 }

@@ -125,6 +125,7 @@ public class mainChar_multi : MonoBehaviour {
 		_myTransform = GetComponent<Transform> ();
 		_animator = GetComponent<Animator>();
 		gameCtrl = GameObject.FindGameObjectWithTag ("gameCtrl");
+		bHUD = gameCtrl.GetComponent<builderHUD> ();
 	}
 
 	void FixedUpdate() {

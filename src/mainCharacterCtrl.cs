@@ -62,7 +62,7 @@ public class mainCharacterCtrl : MonoBehaviour
 	public strzelanieZkarabinu szk;
 	public GameObject endMission;
 	public GameObject[] lockedPowerUps,lockedWeapons;
-	public GameObject infoUnlocked;
+	public GameObject infoUnlocked, plusAmmo;
 
 	void Awake () {
 		
@@ -95,6 +95,7 @@ public class mainCharacterCtrl : MonoBehaviour
 		globalData.dataGlobal.lockedPowerups = lockedPowerUps;
 		globalData.dataGlobal.lockedWeapons = lockedWeapons;
 		globalData.dataGlobal.infoUnlocked = infoUnlocked;
+		globalData.dataGlobal.plusAmmo = plusAmmo;
 
 	}
 
@@ -485,7 +486,7 @@ public class mainCharacterCtrl : MonoBehaviour
 		}else if (globalData.dataGlobal.rodzajItemu == "rower") {
 			int rowerObj = PlayerPrefs.GetInt ("iloscPrzyjazdu") + 10;
 			dodajIzapiszItemUI ("rower", rowerObj);
-		}else if (globalData.dataGlobal.rodzajItemu == "iloscHak") {
+		}else if (globalData.dataGlobal.rodzajItemu == "hak") {
 			int hakObj = PlayerPrefs.GetInt ("iloscHak") + 10;
 			dodajIzapiszItemUI ("hak", hakObj);
 		}

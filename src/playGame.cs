@@ -28,7 +28,7 @@ public class playGame : MonoBehaviour {
 
     public void loadScene(string str)
     {
-      
+        UnityEngine.SceneManagement.SceneManager.LoadScene(str);
     }
 
     public void playGameOn()

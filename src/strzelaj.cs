@@ -57,6 +57,7 @@ public class strzelaj : MonoBehaviour {
 	}
 
 	void uruchomVideoAd () {
+		videoAd.SetActive (true);
 	}
 
 	void uruchomDodatekAmunicji () {

@@ -86,7 +86,7 @@ public class zabierzObiekt : MonoBehaviour {
 						}
 						else
 						{
-							temp = PlayerPrefs.GetInt("ammo_a_"+0) + 27;
+							temp = PlayerPrefs.GetInt("ammo_b_"+0) + 27;
 							temp =Mathf.Clamp(temp,0,36);
 							PlayerPrefs.SetInt("ammo_b_"+0,temp);
 						}
@@ -103,7 +103,7 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_a_"+1) + 32;
+								temp = PlayerPrefs.GetInt("ammo_b_"+1) + 32;
 								temp =Mathf.Clamp(temp,0,96);
 								PlayerPrefs.SetInt("ammo_b_"+1,temp);
 							}
@@ -120,7 +120,7 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_a_" + 2) + 30;
+								temp = PlayerPrefs.GetInt("ammo_b_" + 2) + 30;
 								temp = Mathf.Clamp(temp, 0, 90);
 								PlayerPrefs.SetInt("ammo_b_" + 2, temp);
 							}
@@ -137,7 +137,7 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_a_" + 3) + 5;
+								temp = PlayerPrefs.GetInt("ammo_b_" + 3) + 5;
 								temp = Mathf.Clamp(temp, 0, 50);
 								PlayerPrefs.SetInt("ammo_b_" + 3, temp);
 							}
@@ -154,7 +154,7 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-							temp = PlayerPrefs.GetInt("ammo_a_"+4) + 5;
+							temp = PlayerPrefs.GetInt("ammo_b_"+4) + 5;
 							temp =Mathf.Clamp(temp,0,10);
 							PlayerPrefs.SetInt("ammo_b_"+4,temp);
 							}

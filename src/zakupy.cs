@@ -46,6 +46,7 @@ public class zakupy : MonoBehaviour {
 
 	public void buy(string item)
 	{
+		itemToBuy = null;
 		if(GooglePlay)
 		{
 			if(item == "rockets")
@@ -64,7 +65,8 @@ public class zakupy : MonoBehaviour {
 			{
 				itemToBuy = "solratec.destroyit.x1000bigpack";
 			}
-
+			if(itemToBuy != null)
+				GoogleIABAgent.PurchaseProduct(itemToBuy);
 
 		}//en googleplay
 		else if(iOS)

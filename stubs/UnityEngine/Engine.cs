@@ -44,12 +44,14 @@ namespace UnityEngine
             Screen.width = 1280; Screen.height = 720; Screen.sleepTimeout = 0;
             AudioListener.volume = 1; RenderSettings.fogEndDistance = 300;
             Random.InitState(0); axes.Clear();
-            ResetParts();
+            ResetPhysics(); ResetInput();
         }
-        static partial void ResetParts();
+        // Hooks the other parts of the stand-in fill: physics (Space) and the touch screen (Input).
+        static partial void ResetPhysics();
+        static partial void ResetInput();
         static partial void PhysicsStep();
         static partial void InputPhase();
-        static partial void EndOfFrameParts();
+        static partial void EndOfFrameInput();
 
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         /// <summary>The on-screen joystick: sets the virtual axes "Horizontal" and "Vertical".</summary>
@@ -118,7 +120,7 @@ namespace UnityEngine
                 if (op.progress >= 1 && pendingScene == null) { pendingScene = index; loading.Remove((op, index)); op.isDone = true; }
             }
             if (pendingScene is int scene) LoadNow(scene);
-            EndOfFrameParts();
+            EndOfFrameInput();
         }
 
         static void ForEachBehaviour(Action<MonoBehaviour> act)
