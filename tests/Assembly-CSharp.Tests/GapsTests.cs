@@ -1,0 +1,234 @@
+using System.Linq;
+using globalData;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Build;
+
+public class GapsTests
+{
+    [Fact]
+    public void J5_LoadSceneByName()
+    {
+        Engine.Reset();
+        Engine.RegisterScene(0, "menu", () => Obj("menuRoot"));
+        Engine.RegisterScene(1, "city", () => Obj("cityRoot"));
+        var pg = Add<playGame>("play");
+        Engine.Step();
+        pg.loadScene("city");
+        Engine.Step();
+        Assert.Equal("city", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameObject.Find("cityRoot"));
+        Assert.True(pg == null);
+    }
+
+    [Fact]
+    public void J6_LinksOpenStorePagesAndRateIsRemembered()
+    {
+        Engine.Reset();
+        Add<www>("www").open();
+        Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/developer"));
+        Engine.RegisterScene(0, "menu", () => Add<googleSocial>("social").rateUsBtn = Obj("rateUs"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Engine.Run(0.05f);
+        Assert.NotNull(GameObject.Find("rateUs"));
+        GameObject.Find("social").GetComponent<googleSocial>().rateUs();
+        Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL: market://details?id="));
+        Assert.True(PlayerPrefs.HasKey("googleRated"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Engine.Run(0.05f);
+        Assert.Null(GameObject.Find("rateUs"));
+    }
+
+    [Fact]
+    public void J7_ShopTogglesAndBillingAnswersUnpaid()
+    {
+        Engine.Reset();
+        var shop = Add<zakupy>("shop");
+        shop.joystick = Obj("joystick");
+        shop.GooglePlay = true;
+        Engine.Step();
+        shop.uruchomSklep();
+        Assert.False(shop.gameObject.activeSelf);
+        Assert.True(shop.joystick.activeSelf);
+        shop.uruchomSklep();
+        Assert.True(shop.gameObject.activeSelf);
+        Assert.False(shop.joystick.activeSelf);
+
+        PlayerPrefs.SetInt("iloscRakiet", 3);
+        shop.buy("rockets");
+        Assert.Equal("Billing: purchase of solratec.destroyit.100rockets refused (unpaid)", Engine.Log.Last());
+        Assert.Equal(3, PlayerPrefs.GetInt("iloscRakiet"));
+        int logged = Engine.Log.Count;
+        shop.buy("sword");
+        Assert.Equal(logged, Engine.Log.Count);
+    }
+
+    [Fact]
+    public void J13_RocketsFireCoolDownAndRunOut()
+    {
+        Engine.Reset();
+        var mch = Add<mainCharacterCtrl>("Player", tag: "Player");
+        mch.enabled = false;
+        mch.plusAmmo = Obj("plusAmmo");
+        mch.plusAmmo.SetActive(false);
+        var s = Add<strzelaj>("rocketButton");
+        s.mchctrl = mch;
+        s.punktyStrzalu = new[] { Obj("launcher").transform };
+        s.punktyStrzalu[0].position = new Vector3(1, 2, 3);
+        s.rakieta = Engine.MarkAsset(Obj("rakieta"));
+        s.mainCharAnim = Add<Animator>("model");
+        s.iloscRakiet = Add<Text>("rockets");
+        s.animOdejmnij = Add<Animator>("minusOne");
+        s.animOutOfAmmo = Add<Animator>("noAmmo");
+        s.animOutOfAmmo.gameObject.AddComponent<Text>();
+        s.pe = Add<ParticleSystem>("noAmmoEffect");
+        s.aSource = Add<AudioSource>("noAmmoSound");
+        s.videoAd = Obj("videoAd");
+        s.videoAd.SetActive(false);
+        Engine.Step();
+
+        PlayerPrefs.SetInt("iloscRakiet", 2);
+        s.strzelanie();
+        Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("rakieta(Clone)").transform.position);
+        Assert.Equal((1, "x1"), (PlayerPrefs.GetInt("iloscRakiet"), s.iloscRakiet.text));
+        s.strzelanie();
+        Assert.Equal(1, PlayerPrefs.GetInt("iloscRakiet"));
+        Engine.Run(1f);
+        s.strzelanie();
+        Assert.Equal((0, "x0"), (PlayerPrefs.GetInt("iloscRakiet"), s.iloscRakiet.text));
+
+        Engine.Run(1f);
+        s.strzelanie();
+        Assert.Equal("NO AMMO", s.animOutOfAmmo.GetComponent<Text>().text);
+        Engine.Run(2.9f);
+        Assert.False(s.videoAd.activeSelf);
+        Engine.Run(0.2f);
+        Assert.True(s.videoAd.activeSelf);
+        Assert.False(mch.plusAmmo.activeSelf);
+        Engine.Run(3f);
+        Assert.True(mch.plusAmmo.activeSelf);
+    }
+
+    static void HudFields(mainCharacterCtrl m)
+    {
+        m.invetory = Enumerable.Range(0, 5).Select(i => Add<Text>("count" + i)).ToArray();
+        m.imgItemu = Enumerable.Range(0, 10).Select(i => new Sprite { name = "item" + i }).ToArray();
+        m.rodzajItemu = Add<Image>("itemImg");
+        m.iloscItemu = Add<Text>("itemCount");
+        m.nagrodyImg = Add<Image>("rewardImg");
+        m.iloscNagrody = Add<Text>("rewardCount");
+        m.infoMineraly = Obj("itemNotice");
+        m.infoMineraly.SetActive(false);
+    }
+
+    [Fact]
+    public void J28_PickupsSpawnExpireAndRewardsAdd()
+    {
+        Engine.Reset();
+        var mch = Add<mainCharacterCtrl>("Player", tag: "Player");
+        mch.enabled = false;
+        HudFields(mch);
+        var spawner = Add<tworzenieItemow>("items");
+        for (int i = 0; i < 60; i++) Obj("spot" + i, spawner.gameObject).transform.position = new Vector3(500, 0, i);
+        spawner.items = Enumerable.Range(0, 10).Select(i =>
+        {
+            var item = Obj("item" + i);
+            item.AddComponent<zabierzObiekt>();
+            Obj("halo", item); Obj("object", item);
+            return Engine.MarkAsset(item);
+        }).ToArray();
+        var ad = Obj("videoAd");
+        ad.SetActive(false);
+        ad.AddComponent<videoAd>().mCh = mch;
+        dataGlobal.liczbaItemow = 0;
+        Engine.Step();
+
+        var spots = Enumerable.Range(0, 60).Select(i => GameObject.Find("spot" + i).transform).ToList();
+        Engine.Run(3f);
+        var early = spots.Where(t => t.childCount > 0).Select(t => t.GetChild(0).gameObject).ToList();
+        Assert.NotEmpty(early);
+        Engine.Run(10.5f);
+        Assert.All(early, item => Assert.True(item == null));
+        var spawned = spots.Where(t => t.childCount > 0).Select(t => t.GetChild(0).name).ToList();
+        Assert.Equal(dataGlobal.liczbaItemow, spawned.Count);
+        Assert.InRange(spawned.Count, 5, 50);
+        Assert.All(spawned, n => Assert.Contains(n, new[] { "item5(Clone)", "item9(Clone)" }));
+
+        PlayerPrefs.SetInt("iloscRakiet", 0);
+        ad.SetActive(true);
+        ad.GetComponent<videoAd>().wlaczVideoAd();
+        Assert.False(ad.activeSelf);
+        Engine.Run(1.1f);
+        Assert.Equal((10, "x10"), (PlayerPrefs.GetInt("iloscRakiet"), mch.iloscItemu.text));
+        Assert.True(mch.infoMineraly.activeSelf);
+
+        foreach (var (kind, key) in new[] { ("rakieta", "iloscRakiet"), ("jetpack", "iloscJetpack"), ("rower", "iloscPrzyjazdu"), ("hak", "iloscHak") })
+        {
+            PlayerPrefs.SetInt(key, 1);
+            dataGlobal.rodzajItemu = kind;
+            mch.dodajNagrode();
+            Assert.Equal(11, PlayerPrefs.GetInt(key));
+        }
+    }
+
+    [Fact]
+    public void J40_MultiplayerPlayerWalksHooksAndKeepsCounts()
+    {
+        Engine.Reset();
+        Add<Camera>("Main Camera", tag: "MainCamera");
+        Add<builderHUD>("gameCtrl", tag: "gameCtrl");
+        var player = Obj("Player", tag: "Player");
+        player.AddComponent<CharacterController>();
+        var anim = player.AddComponent<Animator>();
+        player.AddComponent<AudioSource>();
+        var m = player.AddComponent<mainChar_multi>();
+        m._speedMovement = 10;
+        m.rotateSpeed = 90;
+        m.iloscHak = Add<Text>("hakCount");
+        m.hakLineRender = Add<LineRenderer>("hakLine");
+        m.hakEffect = Add<ParticleSystem>("hakEffect");
+        m.exp = Add<Text>("exp");
+        m.level = Add<Text>("level");
+        m.aSourceLevelUp = Add<AudioSource>("levelUpSound");
+        m.invetory = Enumerable.Range(0, 5).Select(i => Add<Text>("count" + i)).ToArray();
+        m.rodzajItemu = Add<Image>("itemImg");
+        m.iloscItemu = Add<Text>("itemCount");
+        m.imgItemu = Enumerable.Range(0, 5).Select(i => new Sprite { name = "item" + i }).ToArray();
+        m.infoMineraly = Obj("itemNotice");
+        dataGlobal.uruchomHak = false;
+        Engine.Step();
+
+        Engine.Stick(0, 1);
+        Engine.Run(1f);
+        Assert.InRange(player.transform.position.z, 9f, 11f);
+        Assert.True(anim.GetBool("biegnie"));
+        Engine.Stick(1, 0);
+        Engine.Run(1f);
+        Assert.InRange(player.transform.eulerAngles.y, 85f, 95f);
+        Engine.Stick(0, 0);
+        Engine.Step();
+        Assert.False(anim.GetBool("biegnie"));
+
+        PlayerPrefs.SetInt("iloscHak", 3);
+        dataGlobal.hakPosition = player.transform.position + new Vector3(0, 0, 60);
+        dataGlobal.uruchomHak = true;
+        Engine.Run(0.1f);
+        Assert.Equal((2, "x2"), (PlayerPrefs.GetInt("iloscHak"), m.iloscHak.text));
+        Engine.Run(3f);
+        Assert.False(dataGlobal.uruchomHak);
+        Assert.True(Vector3.Distance(player.transform.position, dataGlobal.hakPosition) <= 10f);
+        Assert.Equal(2, PlayerPrefs.GetInt("iloscHak"));
+
+        PlayerPrefs.SetInt("exp", 99);
+        m.aktualnijExp();
+        Assert.Equal(("EXP 0/100", 1), (m.exp.text, PlayerPrefs.GetInt("level")));
+        PlayerPrefs.SetInt("iloscJetpack", 2);
+        dataGlobal.rodzajItemu = "jetpack";
+        m.infoItemow(5, false);
+        Assert.Equal((7, "x7", "x5"), (PlayerPrefs.GetInt("iloscJetpack"), m.invetory[1].text, m.iloscItemu.text));
+        Assert.True(m.infoMineraly.activeSelf);
+        Engine.Run(1.1f);
+        Assert.False(m.infoMineraly.activeSelf);
+    }
+}
