@@ -31,7 +31,7 @@ public static class City
         m.aSource = mech.AddComponent<AudioSource>();
         m.aClips = new[] { Clip("mechAlert"), Clip("mechFire"), Clip("mechDeath") };
         var sense = mech.AddComponent<SphereCollider>();
-        (sense.isTrigger, sense.center, sense.radius) = (true, new Vector3(0, 3, 0), 30);
+        (sense.isTrigger, sense.center, sense.radius) = (true, new Vector3(0, 3, 0), 20);
         m.bc = Box(mech, new Vector3(0, 3, 0), new Vector3(4, 6, 4), false);
         m.bc.enabled = false;
         var mechModel = O("model", mech);
@@ -107,7 +107,7 @@ public static class City
         vc.enabled = false;
         Rig(O("model", player), 1.4f);
         var autoTarget = O("auto_target", player, 0, 1, 5);
-        follow.target = closer.camTarget = O("camTarget", player, 0, 2, 0).transform;
+        follow.target = closer.camTarget = O("camTarget", player, 0, 2.5f, 0).transform;
         var guns = O("guns", player, 0.4f, 1.4f, 0.6f);
         var szk = guns.AddComponent<strzelanieZkarabinu>();
         szk.source = Audio(guns, "bulletHit");
@@ -135,19 +135,20 @@ public static class City
         var cywile = O("p_cywile", null, 0, 0, 0, "p_cywile");
         for (int i = 0; i < 8; i++) Ring("point", cywile, i * 45 + 20, 40 + i % 3 * 20);
 
-        var bike = O("bike", null, -10, 0, 10, "vehicle_two_wheels");
+        var bike = O("bike", null, 0, 0, 70, "vehicle_two_wheels");
         var comeInBike = bike.AddComponent<enableComeIn>();
-        bike.AddComponent<Rigidbody>();
+        bike.AddComponent<Rigidbody>().mass = 100;
         Box(bike, new Vector3(0, 1, 0), new Vector3(3, 2, 4), true);
         Box(bike, new Vector3(0, 0.8f, 0), new Vector3(0.6f, 1.2f, 2), false);
-        bike.AddComponent<NavMeshAgent>().speed = 20;
+        var bikeAgent = bike.AddComponent<NavMeshAgent>();
+        (bikeAgent.speed, bikeAgent.stoppingDistance) = (20, 3);
         Audio(bike, "bikeEngine");
         var meshes = O("meshes", bike);
         O("front_wheel_mesh", O("steer_mesh", meshes, 0, 1, 0.7f), 0, -0.6f, 0);
         O("back_wheel_mesh", meshes, 0, 0.4f, -0.7f);
         var wheels = O("colliders", bike);
-        O("front_wheel", wheels, 0, 0.4f, 0.7f).AddComponent<WheelCollider>();
-        O("back_wheel", wheels, 0, 0.4f, -0.7f).AddComponent<WheelCollider>();
+        O("front_wheel", wheels, 0, 0.5f, 0.7f).AddComponent<WheelCollider>();
+        O("back_wheel", wheels, 0, 0.5f, -0.7f).AddComponent<WheelCollider>();
         var effects = O("effects", bike);
         O("redLight", effects, 0, 1, -1).AddComponent<Light>().enabled = false;
         O("brakeEffect", effects).AddComponent<ParticleSystem>().gameObject.SetActive(false);
@@ -246,12 +247,15 @@ public static class City
         fuelFrame.enabled = false;
         var fuel = Img("fuel", fuelFrame.gameObject);
         fuel.fillAmount = 0;
-        var jetButton = UI("jetpackButton", hud, false);
+        // jetpackCtrl runs all the time (it is also the player's fall); its button shows with the jetpack.
+        var jetControl = UI("jetpackControl", hud);
+        var jc = jetControl.AddComponent<jetpackCtrl>();
+        var jetButton = UI("jetpackButton", jetControl, false);
         jetButton.AddComponent<Image>();
-        var jc = jetButton.AddComponent<jetpackCtrl>();
-        (jc.chC, jc.postac, jc.lt, jc.rt, jc.audio) = (player.GetComponent<CharacterController>(), player.transform, flames[0], flames[1], Audio(jetButton, "jetpack"));
+        (jc.chC, jc.postac, jc.lt, jc.rt, jc.audio) = (player.GetComponent<CharacterController>(), player.transform, flames[0], flames[1], Audio(jetControl, "jetpack"));
         (jc.fill, jc.boton, jc.iloscJet, jc.cam) = (fuel, ib, counts[1], cam);
         var hookPanel = UI("hookPanel", hud, false);
+        hookPanel.transform.position = new Vector3(640, 420, 0);
         var touchHint = UI("touchHint", hud, false);
         hookPanel.AddComponent<hakCtrl>().touchAnim = touchHint;
         var levelUpToUnlock = Txt("levelUpToUnlock", hud, "LEVEL UP TO UNLOCK").gameObject;
@@ -329,6 +333,10 @@ public static class City
         pg.gameObject.AddComponent<Animator>();
         (pg.title, pg.mCh, pg.gameCtrl, pg.mainCam, pg.camA, pg.iBoton, pg.Joystick, pg.strzelaj, pg.celownik, pg.ad, pg.tm) =
             (menu.AddComponent<Animator>(), mCh, gameCtrl, camObj, intro, abilities.gameObject, joystick, shoot, aim, adPanel, tm);
+        // The tutorial hint that play shows: its button ends the tutorial (playGame.unPause) and closes it.
+        var tutorial = UI("tutorial", shoot);
+        Txt("tutorialText", tutorial, "MOVE WITH THE STICK, TAP TO FIRE");
+        Btn("tutorialOk", tutorial, pg.unPause).onClick.AddListener(() => tutorial.SetActive(false));
 
         (mCh._animator, mCh._speedMovement, mCh.rotateSpeed, mCh.auto_target, mCh.bronie) = (anim, 10, 100, autoTarget.transform, szk.weapons);
         (mCh.level, mCh.exp, mCh.score, mCh.auta, mCh.cywile, mCh.invetory) = (level, exp, score, new[] { car }, new[] { person }, counts);
