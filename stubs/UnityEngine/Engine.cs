@@ -189,7 +189,7 @@ namespace UnityEngine
         static void Activate(GameObject g)
         {
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) Wake(b);
-            foreach (Transform c in g.transform.children)
+            foreach (Transform c in g.transform.children.ToList())
                 if (c.gameObject.activeSelfValue) Activate(c.gameObject);
         }
 
@@ -200,7 +200,7 @@ namespace UnityEngine
                 StopCoroutines(c => c.owner == (object)b);
                 if (b.awoken && b.enabledValue) Message(b, "OnDisable");
             }
-            foreach (Transform c in g.transform.children)
+            foreach (Transform c in g.transform.children.ToList())
                 if (c.gameObject.activeSelfValue) Deactivate(c.gameObject);
         }
 

@@ -1,6 +1,10 @@
-// Stand-in for Unity's rendering-side components: Camera, renderers, meshes, lights, textures,
-// sprites. There is no renderer: these hold their values.
+// Stand-in for Unity's rendering-side components: Camera (a pinhole projection over Screen),
+// renderers (visible when in front of an enabled camera and on the screen), meshes, lights,
+// textures, sprites, audio, the animator, particle systems (emission, particle rays) and the
+// navigation agent. There is no renderer: the rest hold their values.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,8 +13,23 @@ namespace UnityEngine
         public float fieldOfView = 60;
         public static Camera main => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.SelectMany(
             GameObject.FindGameObjectsWithTag("MainCamera"), g => g.GetComponents<Camera>()), c => c.enabled);
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
+        float focal => Screen.height / 2f / MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+
+        /// <summary>Pixels from the bottom left; z is the depth in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            return new Vector3(Screen.width / 2f + p.x * focal / p.z, Screen.height / 2f + p.y * focal / p.z, p.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position,
+            transform.rotation * new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, focal));
+
+        internal bool Sees(Vector3 position)
+        {
+            Vector3 s = WorldToScreenPoint(position);
+            return s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+        }
     }
 
     public class Material : Object { public Vector2 mainTextureOffset; }
@@ -19,7 +38,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public bool isVisible => enabled;
+        public bool isVisible => enabled && gameObject.activeInHierarchy && Engine.Live().Any(g => g.activeInHierarchy &&
+            g.GetComponents<Camera>().Any(c => c.enabled && c.Sees(transform.position)));
     }
 
     public class MeshRenderer : Renderer { }
@@ -93,12 +113,40 @@ namespace UnityEngine
         }
         float startRotationY;
         public MainModule main => new MainModule { system = this };
+        readonly List<float> ages = new List<float>();
+        float due;
         public bool isPlaying { get; private set; }
         public bool isStopped => !isPlaying;
-        public int particleCount { get; private set; }
-        public void Play() => isPlaying = true;
+        public int particleCount => ages.Count;
         public void Stop() => isPlaying = false;
-        public void Emit(int count) => particleCount += count;
+
+        /// <summary>Emits 10 particles a second from now on, the first at the next step.</summary>
+        public void Play()
+        {
+            if (!isPlaying) due = 1;
+            isPlaying = true;
+        }
+
+        /// <summary>Each particle lives 1 s and casts a ray along the system's forward: a hit sends
+        /// OnParticleCollision to both sides.</summary>
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                ages.Add(0);
+                if (!Physics.Raycast(transform.position, transform.forward, out RaycastHit hit)) continue;
+                Engine.Send(this, "OnParticleCollision", hit.collider.gameObject);
+                Engine.Send(hit.collider, "OnParticleCollision", gameObject);
+            }
+        }
+
+        internal void Step(float dt)
+        {
+            for (int i = 0; i < ages.Count; i++) ages[i] += dt;
+            ages.RemoveAll(a => a >= 1 - 1e-4f);
+            if (!isPlaying) return;
+            for (due += 10 * dt; due >= 1 - 1e-4f; due--) Emit(1);
+        }
     }
 }
 
@@ -108,14 +156,26 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        public Vector3 destination;
+        Vector3 target;
         public float speed = 3.5f, stoppingDistance;
         public bool updateRotation = true;
         public Vector3 velocity;
         public bool hasPath;
         public bool isOnNavMesh => enabled;
-        public NavMeshPath path { get => new NavMeshPath(); set => hasPath = false; }
-        public bool SetDestination(Vector3 target) { destination = target; hasPath = true; return true; }
+        public Vector3 destination { get => target; set { target = value; hasPath = true; } }
+        public NavMeshPath path { get => new NavMeshPath(); set { hasPath = false; velocity = Vector3.zero; } }
+        public bool SetDestination(Vector3 target) { destination = target; return true; }
+
+        /// <summary>Moves straight toward the destination at speed, facing its way; stops within stoppingDistance.</summary>
+        internal void Step(float dt)
+        {
+            if (!enabled || !hasPath) return;
+            Vector3 d = target - transform.position;
+            if (d.magnitude <= Math.Max(stoppingDistance, 1e-3f)) { hasPath = false; velocity = Vector3.zero; return; }
+            velocity = d.normalized * speed;
+            transform.position += d.normalized * Math.Min(speed * dt, d.magnitude);
+            if (updateRotation && (d.x != 0 || d.z != 0)) transform.rotation = Quaternion.LookRotation(new Vector3(d.x, 0, d.z));
+        }
     }
 
     public class NavMeshObstacle : Behaviour { public Vector3 center, size = Vector3.one; }
