@@ -133,7 +133,7 @@ namespace UnityEngine
                 if (c.isTrigger || c.gameObject.layer == 2) continue;
                 Bounds b = c.box;
                 if (Inside(origin, b.min, b.max)) continue;
-                if (Slab(origin, d, b.min, b.max, out float t, out Vector3 n) && t <= maxDistance && (hit.collider == null || t < hit.distance))
+                if (Slab(origin, d, b.min, b.max, out float t, out Vector3 n) && t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance))
                     hit = new RaycastHit { collider = c, point = origin + d * t, normal = n, distance = t };
             }
             return hit.collider != null;
@@ -147,7 +147,7 @@ namespace UnityEngine
 
         static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
         internal static bool Inside(Vector3 p, Vector3 min, Vector3 max) =>
-            p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
         /// <summary>Where o + d * t first lies in the box (t may be negative when o is inside); false when never
         /// or only behind o.</summary>
