@@ -473,4 +473,48 @@ public class CityTests
         Assert.True(Vector3.Distance(cam.transform.position, new Vector3(0, 3, -3)) < 0.01f);
         NoErrors();
     }
+
+    [Fact]
+    public void J24_CarsAndPeopleSpawnAroundThePlayerMoveStopAndGo()
+    {
+        Engine.Reset();
+        var m = Player();
+        foreach (var z in new[] { 50, 150, 300 })
+            Obj("street" + z, GameObject.FindGameObjectWithTag("p_ulica")).transform.position = new Vector3(0, 1.5f, z);
+        foreach (var z in new[] { 10, 60, 200 })
+            Obj("walk" + z, GameObject.FindGameObjectWithTag("p_cywile")).transform.position = new Vector3(20, 0, z);
+        var car = Obj("car", tag: "auto");
+        car.AddComponent<BoxCollider>();
+        car.AddComponent<samochod_ctrl>().agent = car.AddComponent<NavMeshAgent>();
+        m.auta = new[] { Engine.MarkAsset(car) };
+        var person = Obj("person");
+        person.AddComponent<cywil_ctrl>().smr = Add<SkinnedMeshRenderer>("skin", person);
+        m.cywile = new[] { Engine.MarkAsset(person) };
+        var wall = Add<BoxCollider>("wall");
+        wall.transform.position = new Vector3(20, 0, 68);
+        Engine.Run(0.6f);
+        var walker = GameObject.Find("person(Clone)").transform;
+        Assert.Equal(1, dataGlobal.liczbaCywili);
+        Assert.True(Vector3.Distance(walker.position, new Vector3(20, 0, 60)) < 1);
+        Engine.Run(0.5f);
+        var driver = dataGlobal.auta.Single().transform;
+        Assert.Equal(1, dataGlobal.liczbaAut);
+        Assert.True(Vector3.Distance(driver.position, new Vector3(0, 1.5f, 150)) < 1);
+        Engine.Run(2);
+        Assert.True(walker.forward.z < -0.99f);
+        Assert.True(Vector3.Distance(driver.position, new Vector3(0, 1.5f, 150)) > 10);
+
+        m.transform.position = driver.position + driver.forward * 10 - Vector3.up * 1.5f;
+        Engine.Run(0.3f);
+        var stopped = driver.position;
+        Engine.Run(0.5f);
+        Assert.Equal((stopped, 0f), (driver.position, driver.GetComponent<NavMeshAgent>().speed));
+
+        m.transform.position = new Vector3(1000, 0, 0);
+        Camera.main.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Engine.Run(1.2f);
+        Assert.True(driver == null && walker == null);
+        Assert.Equal((0, 0), (dataGlobal.liczbaAut, dataGlobal.liczbaCywili));
+        NoErrors();
+    }
 }
