@@ -70,22 +70,22 @@ namespace UnityEngine
         /// stopped meeting over the step; a pair with a disabled collider or inactive object is forgotten.</summary>
         static void Touch(Dictionary<Rigidbody, Vector3> moved)
         {
-            var cols = Colliders();
+            var cols = Colliders().OrderBy(c => c.GetInstanceID()).Select(c => (c, box: c.box, rb: c.attachedRigidbody,
+                cc: c.GetComponent<CharacterController>() != null)).ToList();
             var now = new Dictionary<(Collider, Collider), bool>();
             var enter = new List<(Collider a, Collider b, bool trigger, Vector3 point)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
-                    Collider a = cols[i], b = cols[j];
-                    if (a.GetInstanceID() > b.GetInstanceID()) (a, b) = (b, a);
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    var (a, boxA, ra, ca) = cols[i];
+                    var (b, boxB, rb, cb) = cols[j];
                     if (a.gameObject == b.gameObject || ra != null && ra == rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (trigger ? ra == null && rb == null && !a.GetComponent<CharacterController>() && !b.GetComponent<CharacterController>()
+                    if (trigger ? ra == null && rb == null && !ca && !cb
                         : !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
                     Vector3 da = ra != null && moved.TryGetValue(ra, out var m) ? m : Vector3.zero;
                     Vector3 db = rb != null && moved.TryGetValue(rb, out m) ? m : Vector3.zero;
-                    if (!Meet(a.box, da, b.box, db, out Vector3 point)) continue;
+                    if (!Meet(boxA, da, boxB, db, out Vector3 point)) continue;
                     now[(a, b)] = trigger;
                     if (!contacts.ContainsKey((a, b))) enter.Add((a, b, trigger, point));
                 }
