@@ -175,7 +175,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J12_CrosshairTakesVisibleCarThenMechInRangeElsePlayer()
+    public void J12_CrosshairTakesVisibleCarOrPieceThenMechInRangeElsePlayerAndAntennasHigh()
     {
         Engine.Reset();
         var m = Player();
@@ -185,19 +185,32 @@ public class CityTests
         var aim = Add<celownik>("aim");
         aim.mainChar = m.transform;
         aim.auto_target = m.auto_target;
+        aim.wszystkieAnteny = Obj("antennas").transform;
+        var node = Obj("node", Obj("mast", aim.wszystkieAnteny.gameObject));
+        node.transform.position = new Vector3(0, 45, 100);
+        Add<MeshRenderer>("lamp", node);
         Engine.Step();
         dataGlobal.auta.Add(car);
         Engine.Step();
         Assert.Equal(car.transform.position, dataGlobal.cel);
         Assert.Equal(Camera.main.WorldToScreenPoint(car.transform.position), aim.transform.position);
+        var piece = Add<MeshRenderer>("piece", tag: "factory").gameObject;
+        Obj("beam", piece);
+        piece.transform.position = new Vector3(5, 0, 20);
+        dataGlobal.fabryki.Add(piece);
+        Engine.Run(0.05f);
+        Assert.Equal(piece.transform.position, dataGlobal.cel);
 
-        car.transform.position = new Vector3(0, 0, -20);
+        car.transform.position = piece.transform.position = new Vector3(0, 0, -20);
         var mech = Mech(new Vector3(10, 0, 50));
         Engine.Run(0.1f);
         Assert.Equal(new Vector3(10, 4, 50), dataGlobal.cel);
         mech.transform.position = new Vector3(10, 0, 150);
         Engine.Run(0.1f);
         Assert.Equal(m.transform.position, dataGlobal.cel);
+        m.transform.position = Vector3.up * 50;
+        Engine.Run(0.05f);
+        Assert.Equal(node.transform.position, dataGlobal.cel);
         NoErrors();
     }
 
