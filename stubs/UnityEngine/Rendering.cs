@@ -169,6 +169,7 @@ namespace UnityEngine.AI
         /// <summary>Moves straight toward the destination at speed, facing its way; stops within stoppingDistance.</summary>
         internal void Step(float dt)
         {
+            if (!enabled) velocity = Vector3.zero;
             if (!enabled || !hasPath) return;
             Vector3 d = target - transform.position;
             if (d.magnitude <= Math.Max(stoppingDistance, 1e-3f)) { hasPath = false; velocity = Vector3.zero; return; }
