@@ -11,7 +11,7 @@ using static Build;
 public class CityTests
 {
     /// <summary>The city player as the scene wires it: at the origin facing +z, the main camera behind it.</summary>
-    static mainCharacterCtrl Player()
+    internal static mainCharacterCtrl Player()
     {
         dataGlobal.cel = Vector3.zero;
         dataGlobal.uruchomHak = dataGlobal.mozeStrzelac = false;

@@ -231,4 +231,49 @@ public class GapsTests
         Engine.Run(1.1f);
         Assert.False(m.infoMineraly.activeSelf);
     }
+
+    static zabierzObiekt Pickup(string kind, Vector3 at)
+    {
+        var z = Add<zabierzObiekt>(kind, tag: kind);
+        z.transform.position = at;
+        z.aSource = z.gameObject.AddComponent<AudioSource>();
+        z.bc = z.gameObject.AddComponent<BoxCollider>();
+        z.bc.isTrigger = true;
+        z.bc.size = Vector3.one * 2;
+        Obj("halo", z.gameObject); Obj("object", z.gameObject);
+        return z;
+    }
+
+    [Fact]
+    public void J28_WalkingIntoPickupsFillsReserveAndHealth()
+    {
+        Engine.Reset();
+        var m = CityTests.Player();
+        HudFields(m);
+        var uzi = Pickup("uzi", new Vector3(0, 1, 3));
+        uzi.ileDodacJednostek = 32;
+        var hp = Pickup("hp", new Vector3(0, 1, 8));
+        Engine.Step();
+        PlayerPrefs.SetInt("ammo_b_1", 50);
+        PlayerPrefs.SetInt("hpGracza", 40);
+        dataGlobal.liczbaItemow = 2;
+
+        Engine.Stick(0, 1);
+        Engine.Run(0.4f);
+        Assert.Equal(82, PlayerPrefs.GetInt("ammo_b_1"));
+        Assert.Equal(3, m.szk.bron);
+        Assert.True(m.infoMineraly.activeSelf);
+        Engine.Run(0.6f);
+        Engine.Stick(0, 0);
+        Assert.Equal((100, "HP 100/100", 1f), (PlayerPrefs.GetInt("hpGracza"), dataGlobal.hpText.text, dataGlobal.hpImg.fillAmount));
+        Engine.Run(1.1f);
+        Assert.True(uzi == null && hp == null);
+        Assert.Equal(0, dataGlobal.liczbaItemow);
+
+        var more = Pickup("uzi", m.transform.position + new Vector3(0, 1, 3));
+        PlayerPrefs.SetInt("ammo_b_1", 90);
+        Engine.Stick(0, 1);
+        Engine.Run(0.4f);
+        Assert.Equal(96, PlayerPrefs.GetInt("ammo_b_1"));
+    }
 }
