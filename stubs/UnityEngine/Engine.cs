@@ -96,7 +96,7 @@ namespace UnityEngine
                 Time.inFixedStep = false;
             }
             InputPhase();
-            ForEachBehaviour(b => Message(b, "Update"));
+            ForEachBehaviour(b => { if (b.started) Message(b, "Update"); });
             foreach (var i in invokes.Where(i => i.due <= Time.timeDouble).OrderBy(i => i.due).ToList())
             {
                 if (!invokes.Contains(i)) continue;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI and event system: Text, Image, Button, InputField, CanvasGroup, UnityEvent,
-// pointer/drag/drop handler interfaces and Input.
+// the pointer/drag/drop handler interfaces, EventTrigger and Input. The touch screen that sends the
+// events is Engine's (Touch.cs).
 using System;
 using System.Collections.Generic;
 
@@ -9,14 +10,17 @@ namespace UnityEngine
 
     public static class Input
     {
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
-        public static bool GetKeyDown(KeyCode key) => false;
+        /// <summary>True during the frame the key went down (Engine.Key).</summary>
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     }
 }
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
@@ -24,6 +28,13 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
 
@@ -39,6 +50,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
+    /// <summary>A tap (Engine.Tap) invokes onClick while the button is interactable, active and enabled.</summary>
     public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
@@ -66,4 +78,26 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+
+    /// <summary>A scene's pointer-down / pointer-up bindings: each entry's callback runs on its event.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        public List<Entry> triggers = new List<Entry>();
+
+        void Execute(EventTriggerType id, BaseEventData data)
+        {
+            foreach (var e in triggers.ToArray())
+                if (e.eventID == id) e.callback.Invoke(data);
+        }
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+    }
 }
