@@ -1,6 +1,7 @@
 using System.Linq;
 using globalData;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -21,6 +22,152 @@ public class InputTests
         var image = Add<Image>(name);
         image.gameObject.AddComponent<IAS_HandlerCanvas>().enabled = false;
         return image;
+    }
+
+    static GameObject Off(GameObject g) { g.SetActive(false); return g; }
+
+    /// <summary>The ability menu (komendy: bike, jetpack, hook, robot), its open button, the jetpack button
+    /// with its flight control, and the counts, as the city scene wires them.</summary>
+    static ibotonCtrl Boton(GameObject player)
+    {
+        dataGlobal.graczGlowny = player;
+        dataGlobal.naMaszynie = dataGlobal.jetpackFuel = dataGlobal.jetpack = dataGlobal.uruchomHak = false;
+        dataGlobal.iloscRobotow = 0;
+        dataGlobal.robotyGracza.Clear();
+        var b = Add<ibotonCtrl>("iboton");
+        Btn("ibotonBtn", null, b.aktywujBoton);
+        var menu = Off(Obj("komendy"));
+        b.komendy = menu.transform;
+        b.btnKomendy = new[] { Btn("bikeCmd", menu, b.przyjedzDoGracza), Btn("jetpackCmd", menu, b.jetpack), Btn("hookCmd", menu, b.hak) };
+        Btn("robotCmd", menu, b.robot);
+        b.gracz = player.transform;
+        var bike = Obj("bike");
+        bike.transform.position = new Vector3(20, 0, 0);
+        bike.AddComponent<NavMeshAgent>();
+        Obj("meshes", bike);
+        Off(Obj("bike_leci", bike));
+        b.iBoton = bike.transform;
+        var jc = Add<jetpackCtrl>("jetpack");
+        b.jetPackGO = Off(jc.gameObject);
+        (b.jump, b.childOfJetpack) = (Obj("jump"), Off(Obj("jetpackFlames")));
+        b.im = Add<Image>("jetpackIcon");
+        b.im.enabled = false;
+        b.paliwoJetpacka = Add<Image>("fuel");
+        b.paliwoJetpacka.fillAmount = 0;
+        (b.iloscPrzyjazduCount, b.iloscRobotCount) = (Add<Text>("bikeCount"), Add<Text>("robotCount"));
+        (b.hakPanel, b.touchAnim, b.levelUpToUnlock) = (Off(Obj("hakPanel")), Off(Obj("touchAnim")), Off(Obj("levelUpToUnlock")));
+        b.spawnEffect = Engine.MarkAsset(Obj("spawnEffect"));
+        b.policeCar = Engine.MarkAsset(Obj("policeCar"));
+        b.robotGracza = new[] { Engine.MarkAsset(Obj("robotA")), Engine.MarkAsset(Obj("robotB")) };
+        b.noInfo = Add<Animator>("noInfo").gameObject;
+        b.noInfo.AddComponent<Text>();
+        b.noInfoSound = b.noInfo.AddComponent<AudioSource>();
+        (jc.chC, jc.postac, jc.fill, jc.boton) = (player.GetComponent<CharacterController>(), player.transform, b.paliwoJetpacka, b);
+        (jc.lt, jc.rt, jc.audio) = (Add<ParticleSystem>("flameL"), Add<ParticleSystem>("flameR"), jc.gameObject.AddComponent<AudioSource>());
+        jc.iloscJet = Add<Text>("jetpackCount");
+        jc.cam = Add<Camera>("Main Camera", tag: "MainCamera");
+        return b;
+    }
+
+    static GameObject Walker()
+    {
+        var player = Obj("Player", tag: "Player");
+        player.AddComponent<CharacterController>();
+        return player;
+    }
+
+    static void Counts(int n)
+    {
+        foreach (var key in new[] { "iloscPrzyjazdu", "iloscJetpack", "iloscHak", "iloscRobot" }) PlayerPrefs.SetInt(key, n);
+    }
+
+    [Fact]
+    public void J20_AbilityMenuLocksAndRunsAbilities()
+    {
+        Engine.Reset();
+        var b = Boton(Walker());
+        var menu = b.komendy.gameObject;
+        Button Cmd(string name) => menu.transform.Find(name).GetComponent<Button>();
+        Counts(2);
+        PlayerPrefs.SetInt("lvl", 4);
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("jetpackCmd"));
+        Assert.True(b.levelUpToUnlock.activeSelf);
+        Assert.False(b.jetPackGO.activeSelf);
+
+        PlayerPrefs.SetInt("lvl", 20);
+        Engine.Tap(Cmd("jetpackCmd"));
+        Assert.True(b.jetPackGO.activeSelf && dataGlobal.jetpackFuel && b.im.enabled);
+        Assert.Equal((false, 1f), (menu.activeSelf, b.paliwoJetpacka.fillAmount));
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Assert.Equal(new[] { false, true, false }, b.btnKomendy.Select(x => x.interactable));
+        Engine.Tap(Cmd("bikeCmd"));
+        Assert.True(menu.activeSelf);
+        Engine.Tap(Cmd("jetpackCmd"));
+        Assert.False(b.jetPackGO.activeSelf || dataGlobal.jetpackFuel);
+        Assert.All(b.btnKomendy, x => Assert.True(x.interactable));
+
+        dataGlobal.naMaszynie = true;
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Assert.All(b.btnKomendy, x => Assert.False(x.interactable));
+        Engine.Tap(Cmd("jetpackCmd"));
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Assert.False(menu.activeSelf || b.jetPackGO.activeSelf);
+        dataGlobal.naMaszynie = false;
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("hookCmd"));
+        Assert.True(b.hakPanel.activeSelf && b.touchAnim.activeSelf);
+
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("bikeCmd"));
+        var bike = b.iBoton;
+        Assert.Equal(("x1", false, true), (b.iloscPrzyjazduCount.text, bike.Find("meshes").gameObject.activeSelf, bike.Find("bike_leci").gameObject.activeSelf));
+        Assert.Equal(b.gracz.position, bike.GetComponent<NavMeshAgent>().destination);
+
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("robotCmd"));
+        Assert.NotNull(GameObject.Find("spawnEffect(Clone)"));
+        Engine.Run(1);
+        Assert.Equal((1, "x1"), (dataGlobal.iloscRobotow, b.iloscRobotCount.text));
+        Assert.NotNull(GameObject.Find("policeCar(Clone)"));
+        Assert.Single(dataGlobal.robotyGracza);
+        dataGlobal.iloscRobotow = 3;
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("robotCmd"));
+        Assert.Equal(("MAXIMUM", "anim_noAmmo", 1), (b.noInfo.GetComponent<Text>().text, b.noInfo.GetComponent<Animator>().state, PlayerPrefs.GetInt("iloscRobot")));
+    }
+
+    [Fact]
+    public void J21_JetpackFliesSinksAndRunsDry()
+    {
+        Engine.Reset();
+        var b = Boton(Walker());
+        var jc = b.jetPackGO.GetComponent<jetpackCtrl>();
+        var player = b.gracz;
+        Counts(2);
+        PlayerPrefs.SetInt("lvl", 5);
+        b.jetpack();
+        Engine.Press(jc);
+        Engine.Run(1);
+        float top = player.position.y;
+        Assert.InRange(top, 9.5f, 10.5f);
+        Assert.True(jc.lt.isPlaying && jc.rt.isPlaying);
+        Assert.Equal(90f, jc.cam.fieldOfView);
+        Engine.Release(jc);
+        Engine.Run(0.25f);
+        Assert.InRange(player.position.y, top - 5.5f, top - 4.5f);
+        Assert.False(jc.lt.isPlaying);
+        Assert.True(jc.cam.fieldOfView < 90);
+        Assert.InRange(b.paliwoJetpacka.fillAmount, 0.94f, 0.96f);
+
+        player.position = new Vector3(0, 100, 0);
+        b.paliwoJetpacka.fillAmount = 0.01f;
+        Engine.Press(jc);
+        Engine.Run(0.3f);
+        Assert.Equal(100f, player.position.y);
+        Assert.Equal((1, "x1"), (PlayerPrefs.GetInt("iloscJetpack"), jc.iloscJet.text));
+        Assert.False(b.jetPackGO.activeSelf || dataGlobal.jetpackFuel || jc.lt.isPlaying);
+        Assert.True(b.jump.activeSelf);
     }
 
     [Fact]
