@@ -36,6 +36,7 @@ public class builderHUD : MonoBehaviour {
 			mainCharacter = GameObject.FindGameObjectWithTag ("Player");
 			mainCharacterAnim = mainCharacter.GetComponent<Animator> ();
 			canvasParent = GameObject.Find ("Canvas");
+			builderUI = canvasParent.transform.Find ("builder_ui").gameObject;
 			world = GameObject.FindGameObjectWithTag ("world");
 			audioS = GetComponent<AudioSource> ();
 			mainCamera = GameObject.FindGameObjectWithTag ("MainCamera");

@@ -18,11 +18,14 @@ namespace UnityEngine
         public static void Console(TextReader reader, TextWriter writer)
         {
             int shown = 0;
+            // Typed at a terminal the command is on screen already; read from elsewhere it is echoed.
+            bool echo = reader != System.Console.In || System.Console.IsInputRedirected;
             string line;
             while (!QuitRequested && (line = reader.ReadLine()) != null)
             {
                 var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0) continue;
+                if (echo) writer.WriteLine("> " + line.Trim());
                 string rest = string.Join(" ", words.Skip(1));
                 var before = State();
                 switch (words[0])
