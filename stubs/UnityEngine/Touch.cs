@@ -51,7 +51,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends an event to the handlers on the nearest active object, from g up, that has an enabled one.</summary>
-        static void Send<T>(GameObject g, Action<T> call) where T : class
+        static void Deliver<T>(GameObject g, Action<T> call) where T : class
         {
             for (Transform t = g.transform; t != null; t = t.parent)
             {
@@ -67,9 +67,9 @@ namespace UnityEngine
         {
             var g = Of(target);
             var data = Pointer(g);
-            Send<IPointerDownHandler>(g, h => h.OnPointerDown(data));
-            Send<IPointerUpHandler>(g, h => h.OnPointerUp(data));
-            Send<Button>(g, b => { if (b.interactable) b.onClick.Invoke(); });
+            Deliver<IPointerDownHandler>(g, h => h.OnPointerDown(data));
+            Deliver<IPointerUpHandler>(g, h => h.OnPointerUp(data));
+            Deliver<Button>(g, b => { if (b.interactable) b.onClick.Invoke(); });
         });
 
         /// <summary>A finger put down on the object and held (pointer down only).</summary>
@@ -77,7 +77,7 @@ namespace UnityEngine
         {
             var g = Of(target);
             var data = Pointer(g);
-            Send<IPointerDownHandler>(g, h => h.OnPointerDown(data));
+            Deliver<IPointerDownHandler>(g, h => h.OnPointerDown(data));
         });
 
         /// <summary>The held finger lifted from the object (pointer up only).</summary>
@@ -85,7 +85,7 @@ namespace UnityEngine
         {
             var g = Of(target);
             var data = Pointer(g);
-            Send<IPointerUpHandler>(g, h => h.OnPointerUp(data));
+            Deliver<IPointerUpHandler>(g, h => h.OnPointerUp(data));
         });
 
         /// <summary>Drags the object from where it is to a screen point over DragFrames frames (Input.mousePosition
@@ -102,14 +102,14 @@ namespace UnityEngine
                 {
                     data.position = from + (to - from) * ((float)frame / DragFrames);
                     Input.mousePosition = data.position;
-                    if (frame == 1) Send<IBeginDragHandler>(g, h => h.OnBeginDrag(data));
-                    Send<IDragHandler>(g, h => h.OnDrag(data));
+                    if (frame == 1) Deliver<IBeginDragHandler>(g, h => h.OnBeginDrag(data));
+                    Deliver<IDragHandler>(g, h => h.OnDrag(data));
                 });
             }
             Frame(() =>
             {
-                if (onto != null) Send<IDropHandler>(Of(onto), h => h.OnDrop(data));
-                Send<IEndDragHandler>(g, h => h.OnEndDrag(data));
+                if (onto != null) Deliver<IDropHandler>(Of(onto), h => h.OnDrop(data));
+                Deliver<IEndDragHandler>(g, h => h.OnEndDrag(data));
             });
         }
 
