@@ -36,7 +36,6 @@ public class builderHUD : MonoBehaviour {
 			mainCharacter = GameObject.FindGameObjectWithTag ("Player");
 			mainCharacterAnim = mainCharacter.GetComponent<Animator> ();
 			canvasParent = GameObject.Find ("Canvas");
-			builderUI = canvasParent.transform.Find ("builder_ui").gameObject;
 			world = GameObject.FindGameObjectWithTag ("world");
 			audioS = GetComponent<AudioSource> ();
 			mainCamera = GameObject.FindGameObjectWithTag ("MainCamera");
@@ -47,6 +46,7 @@ public class builderHUD : MonoBehaviour {
 		if (!enable) {
 			if (gridSystem == null) {
 				gridSystem = world.transform.GetChild (0).gameObject;
+				builderUI = canvasParent.transform.Find ("builder_ui").gameObject;
 			}
 			builderCamera.gameObject.SetActive (true);
 			mainCamera.GetComponent<Camera> ().enabled = false;
