@@ -15,12 +15,14 @@ public class BuilderTests
     /// (inventory with three slots and a craft slot, builder panels), the world with its grid, two cameras, gameCtrl.</summary>
     static builderHUD Island()
     {
-        var player = Add<Animator>("Player", tag: "Player").gameObject;
+        var player = Add<CharacterController>("Player", tag: "Player").gameObject;
+        player.AddComponent<Animator>();
         var model = Obj("model", player);
         Obj("hips", model); Obj("legs", model);
         Obj("shoulder", Obj("arm", Obj("spine", model)));
         Obj("weapon", player);
-        foreach (var n in new[] { "woodInfo", "leavesInfo", "seedInfo" }) Off(Obj(n, Obj("mineralsInfo", player)));
+        var info = Obj("mineralsInfo", player);
+        foreach (var n in new[] { "woodInfo", "leavesInfo", "seedInfo" }) Off(Obj(n, info));
         var canvas = Obj("Canvas");
         var inventory = Off(Obj("inventory", canvas, "inventory"));
         var minerals = Obj("minerals", Obj("left_side", inventory));
@@ -30,8 +32,15 @@ public class BuilderTests
         Off(Obj("builder_ui", canvas));
         var panels = Obj("all_builder_UI", canvas);
         Off(Obj("palmEditor", panels));
-        Obj("ara_target", Obj("grid", Obj("world", tag: "world")).transform.parent.gameObject);
-        Add<Camera>("Main Camera", tag: "MainCamera");
+        var world = Obj("world", tag: "world");
+        world.transform.position = new Vector3(0, 10, 40);
+        Obj("grid", world);
+        var ara = Obj("ara", Obj("ara_target", world));
+        Obj("wings", ara); Obj("tail", ara); Off(Obj("sparkles", ara));
+        ara.AddComponent<BoxCollider>();
+        ara.AddComponent<Animator>();
+        ara.AddComponent<ara_Ctrl>();
+        Add<Camera>("Main Camera", tag: "MainCamera").transform.position = new Vector3(0, 0, -10);
         var h = Add<AudioSource>("gameCtrl", tag: "gameCtrl").gameObject.AddComponent<builderHUD>();
         h.soundClips = Enumerable.Range(0, 19).Select(i => new AudioClip { name = "clip" + i }).ToArray();
         (h.inventory, h.allBuilderUI) = (inventory.transform, panels);
@@ -70,15 +79,25 @@ public class BuilderTests
         icon.AddComponent<SpriteRenderer>();
         icon.AddComponent<BoxCollider>();
         icon.GetComponent<onTouchOpenEditor>().enabled = icon.GetComponent<SpriteRenderer>().enabled = icon.GetComponent<BoxCollider>().enabled = false;
+        place.transform.position = new Vector3(0, 0, 20);
         var tile = Tile("grid_on", new Vector3(0, 0, 50));
         var built = Obj("built", tag: "allObjToShowHide");
-        Engine.Step();
+        var spot = Add<BoxCollider>("buildSpot");
+        (spot.isTrigger, spot.size) = (true, new Vector3(4, 4, 4));
+        spot.gameObject.AddComponent<objBuildTrigger>();
+        Engine.Run(0.05f);
+        Assert.Equal(spot.transform, h.buildTarget);
         h.enableBuilder();
         Engine.Step();
         Assert.True(h.enable && h.builderCamera.gameObject.activeSelf && GameObject.Find("builder_ui") != null);
         Assert.False(GameObject.Find("Main Camera").GetComponent<Camera>().enabled);
         Assert.Equal(1200f, RenderSettings.fogEndDistance);
         Assert.True(icon.GetComponent<onTouchOpenEditor>().enabled && icon.GetComponent<SpriteRenderer>().enabled && icon.GetComponent<BoxCollider>().enabled);
+        Engine.Click(new Vector2(640, 360));
+        Assert.True(GameObject.Find("palmEditor") && GameObject.Find("grids_data") && h.builderBuilding);
+        Assert.False(GameObject.Find("builder_ui") || tile.GetComponent<MeshRenderer>().enabled);
+        Engine.Click(new Vector2(640, 360));
+        Assert.True(GameObject.Find("builder_ui") && !GameObject.Find("palmEditor") && !h.builderBuilding);
 
         h.enableBuilder();
         Assert.False(h.enable || h.builderCamera.gameObject.activeSelf || built.activeSelf || icon.GetComponent<BoxCollider>().enabled);
@@ -111,22 +130,81 @@ public class BuilderTests
         h.inventory.gameObject.SetActive(true);
         var slots = h.inventory.Find("left_side/minerals");
         var craft = h.inventory.Find("craft");
-        PlayerPrefs.SetInt("wood", 3);
+        PlayerPrefs.SetInt("wood", 2);
         var wood = Item("wood", slots.GetChild(0).gameObject);
         Engine.RegisterResource("inventory/wood", Item("wood").gameObject);
-        Engine.Step();
+        Engine.RegisterResource("inventory/leaves", Item("leaves").gameObject);
+        var pile = Obj("pile");
+        foreach (var tag in new[] { "wood", "leaves" })
+        {
+            var mineral = Add<MeshRenderer>(tag, pile, tag).gameObject;
+            mineral.AddComponent<BoxCollider>().isTrigger = true;
+            mineral.AddComponent<rotateObj>();
+        }
+        Engine.Run(0.05f);
+        System.IO.File.WriteAllText("/tmp/j36.txt", string.Join("\n", Engine.Log));
         var count = wood.transform.Find("count/n").GetComponent<Text>();
-        Assert.Equal("3", count.text);
+        Assert.Equal(("3", 1, "leaves(Clone)"), (count.text, PlayerPrefs.GetInt("leaves"), slots.GetChild(1).GetChild(0).name));
+        Assert.True(GameObject.Find("leavesInfo") != null);
+        Engine.Run(1.5f);
+        Assert.True(GameObject.Find("leavesInfo") == null && pile.transform.childCount == 0);
 
         Engine.Drag(wood, craft.position, craft);
         var crafted = craft.GetChild(0).GetComponent<dragItem>();
         Assert.True(crafted.craftMode);
         Assert.Equal(("2", 2, slots.GetChild(0)), (count.text, PlayerPrefs.GetInt("wood"), wood.transform.parent));
-        Engine.Drag(wood, slots.GetChild(1).position, slots.GetChild(1));
-        Assert.Equal((slots.GetChild(1), new Vector3(200, 100)), (wood.transform.parent, wood.transform.position));
-        Engine.Drag(crafted, slots.GetChild(1).position, slots.GetChild(1));
+        Engine.Drag(wood, slots.GetChild(2).position, slots.GetChild(2));
+        Assert.Equal((slots.GetChild(2), new Vector3(300, 100)), (wood.transform.parent, wood.transform.position));
+        Engine.Drag(crafted, slots.GetChild(2).position, slots.GetChild(2));
         Assert.True(crafted == null);
         Assert.Equal(("3", 3), (count.text, PlayerPrefs.GetInt("wood")));
+    }
+
+    [Fact]
+    public void J34_DraggedPalmBuildsOnFreeTilesOnly()
+    {
+        Engine.Reset();
+        Island();
+        var cam = Add<Camera>("topCamera");
+        (cam.transform.position, cam.transform.rotation) = (new Vector3(0, 50, 0), Quaternion.Euler(90, 0, 0));
+        var palm = Obj("palm", tag: "palm");
+        palm.AddComponent<CapsuleCollider>().enabled = false;
+        palm.AddComponent<gridRays>().enabled = false;
+        var ray = Obj("grid_ray", palm).transform;
+        (ray.position, ray.rotation) = (new Vector3(0, 2, 0), Quaternion.Euler(90, 0, 0));
+        Engine.RegisterResource("environment/palm", palm);
+        var free = Tile("grid_on", new Vector3(10, 0, 0));
+        var taken = Tile("grid_off", new Vector3(-10, 0, 0));
+        var item = Add<DragHandeler>("palmItem", tag: "palm");
+        (item.cameraS, item.transform.position) = (cam, new Vector3(640, 50));
+        Engine.Step();
+
+        Engine.Drag(item, cam.WorldToScreenPoint(free.transform.position));
+        var built = free.transform.GetChild(0);
+        Assert.Equal(("palm(Clone)", "grid_off", new Vector3(640, 50)), (built.name, free.tag, item.transform.position));
+        Assert.True(built.GetComponent<CapsuleCollider>().enabled && built.GetComponent<gridRays>() == null);
+        Assert.False(free.GetComponent<BoxCollider>().enabled || free.GetComponent<MeshRenderer>().enabled);
+        Engine.Drag(item, cam.WorldToScreenPoint(taken.transform.position));
+        Assert.Single(GameObject.FindGameObjectsWithTag("palm"), g => g.name == "palm(Clone)");
+        Assert.Equal(0, taken.transform.childCount);
+    }
+
+    [Fact]
+    public void J37_ParrotFliesToTheShoulderAndBack()
+    {
+        Engine.Reset();
+        Island();
+        var ara = GameObject.Find("ara");
+        var (target, anim) = (ara.transform.parent, ara.GetComponent<Animator>());
+        Engine.Step();
+        Engine.Click(Camera.main.WorldToScreenPoint(ara.transform.position));
+        Assert.Equal("prepareToFly", anim.state);
+        anim.Play("fly");
+        Engine.Run(1);
+        Assert.Equal(("shoulder", new Vector3(-2, 1, 0)), (ara.transform.parent.name, ara.transform.localPosition));
+        Engine.Click(Camera.main.WorldToScreenPoint(ara.transform.position));
+        Engine.Run(4);
+        Assert.Equal((target, new Vector3(0, 10, 40)), (ara.transform.parent, ara.transform.position));
     }
 
     [Fact]
@@ -149,9 +227,10 @@ public class BuilderTests
         Item("wood", h.inventory.Find("left_side/minerals/slot0").gameObject);
         var output = new StringWriter();
         Engine.Console(new StringReader("tap inventoryButton\npress gunButton\nwait 0.5\nrelease gunButton\nwait 0.5\n" +
-            "drag wood 300 100 slot2\nwhere wood\nshow\nquit\ntap inventoryButton\n"), output);
+            "drag wood 300 100 slot2\nwhere wood\nclick 640 485\nshow\nquit\ntap inventoryButton\n"), output);
         Assert.Equal("> tap inventoryButton|inventory: on|> press gunButton|ammo: 8 /  ∞|> wait 0.5|ammo: 6 /  ∞|> release gunButton|" +
-            "> wait 0.5|> drag wood 300 100 slot2|> where wood|wood: active, position (300, 100, 0), tag wood|> show|ammo: 6 /  ∞|Null|> quit|",
+            "> wait 0.5|> drag wood 300 100 slot2|> where wood|wood: active, position (300, 100, 0), tag wood|> click 640 485|sparkles: on|" +
+            "> show|ammo: 6 /  ∞|Null|> quit|",
             output.ToString().Replace(System.Environment.NewLine, "|"));
     }
 }

@@ -42,7 +42,7 @@ public class InputTests
         Btn("robotCmd", menu, b.robot);
         b.gracz = player.transform;
         var bike = Obj("bike");
-        bike.transform.position = new Vector3(20, 0, 0);
+        bike.transform.position = new Vector3(7, 0.5f, 0);
         bike.AddComponent<NavMeshAgent>();
         Obj("meshes", bike);
         Off(Obj("bike_leci", bike));
@@ -127,7 +127,9 @@ public class InputTests
         Engine.Tap(GameObject.Find("ibotonBtn"));
         Engine.Tap(Cmd("robotCmd"));
         Assert.NotNull(GameObject.Find("spawnEffect(Clone)"));
-        Engine.Run(1);
+        Engine.Run(3.5f);
+        Assert.Equal((true, false), (bike.Find("meshes").gameObject.activeSelf, bike.Find("bike_leci").gameObject.activeSelf));
+        Assert.True(Vector3.Distance(bike.position, b.gracz.position) < 0.01f);
         Assert.Equal((1, "x1"), (dataGlobal.iloscRobotow, b.iloscRobotCount.text));
         Assert.NotNull(GameObject.Find("policeCar(Clone)"));
         Assert.Single(dataGlobal.robotyGracza);
@@ -135,6 +137,12 @@ public class InputTests
         Engine.Tap(GameObject.Find("ibotonBtn"));
         Engine.Tap(Cmd("robotCmd"));
         Assert.Equal(("MAXIMUM", "anim_noAmmo", 1), (b.noInfo.GetComponent<Text>().text, b.noInfo.GetComponent<Animator>().state, PlayerPrefs.GetInt("iloscRobot")));
+        dataGlobal.iloscRobotow = 0;
+        var wall = Add<BoxCollider>("wall");
+        (wall.size, wall.transform.position) = (Vector3.one * 4, new Vector3(0, 0, 10));
+        Engine.Tap(GameObject.Find("ibotonBtn"));
+        Engine.Tap(Cmd("robotCmd"));
+        Assert.Equal("NO SPACE", b.noInfo.GetComponent<Text>().text);
     }
 
     [Fact]
@@ -168,6 +176,80 @@ public class InputTests
         Assert.Equal((1, "x1"), (PlayerPrefs.GetInt("iloscJetpack"), jc.iloscJet.text));
         Assert.False(b.jetPackGO.activeSelf || dataGlobal.jetpackFuel || jc.lt.isPlaying);
         Assert.True(b.jump.activeSelf);
+    }
+
+    [Fact]
+    public void J23_BikeAndCarAreEnteredDrivenAndLeft()
+    {
+        Engine.Reset();
+        var player = Walker();
+        player.transform.position = Vector3.up;
+        var vc = player.AddComponent<vehicleController>();
+        var mch = player.AddComponent<mainCharacterCtrl>();
+        vc.enabled = mch.enabled = false;
+        Obj("view", player); Obj("auto_target", player);
+        var b = Boton(player);
+        var bHUD = Add<AudioSource>("gameCtrl", tag: "gameCtrl").gameObject.AddComponent<builderHUD>();
+        bHUD.soundClips = new AudioClip[19];
+        (mch.celownik, mch.pktWystrzalu, mch.szk) = (Add<celownik>("aim").transform, Obj("muzzle").transform, Add<strzelanieZkarabinu>("gun"));
+        mch.celownik.GetComponent<celownik>().mainChar = mch.celownik.GetComponent<celownik>().auto_target = player.transform;
+        (vc.mCh, vc.bHUD, vc.iBooton, vc.characterAnim, vc.vehicleSpeed) = (mch, bHUD, b, player.AddComponent<Animator>(), 1);
+        vc.come_in = mch.comeIn = Off(Btn("comeIn", null, vc.driveVehicle).gameObject);
+        vc.come_in.AddComponent<Image>();
+        var (gas, brake) = (Add<gasVehicle>("gas"), Add<stopVehicle>("brake"));
+        (gas.vc, brake.vc, vc.gaz_btn, vc.stop_btn) = (vc, vc, Off(gas.gameObject), Off(brake.gameObject));
+        vc.UIdata = new[] { Obj("hud0"), Obj("hud1"), Obj("hud2"), Obj("hud3") };
+        var ground = Add<BoxCollider>("ground");
+        (ground.center, ground.size) = (Vector3.down / 2, new Vector3(500, 1, 500));
+
+        var bike = b.iBoton.gameObject;
+        bike.tag = "vehicle_two_wheels";
+        bike.AddComponent<Rigidbody>(); bike.AddComponent<AudioSource>();
+        (bike.AddComponent<BoxCollider>().isTrigger, bike.GetComponent<BoxCollider>().size) = (true, Vector3.one * 2);
+        var comeIn = bike.AddComponent<enableComeIn>();
+        (comeIn.come_in, comeIn.bHUD, comeIn.icon) = (vc.come_in, bHUD, new Sprite { name = "bikeIcon" });
+        var meshes = bike.transform.Find("meshes").gameObject;
+        Obj("front_wheel_mesh", Obj("steer_mesh", meshes)); Obj("back_wheel_mesh", meshes);
+        var wheels = Obj("colliders", bike);
+        foreach (var z in new[] { 1, -1 }) Add<WheelCollider>("wheel", wheels).transform.localPosition = new Vector3(0, 0, z);
+        var fx = Obj("effects", bike);
+        (Add<Light>("redLight", fx), Off(Add<ParticleSystem>("brakeEffect", fx).gameObject), Off(Obj("brakeEffect_sand", fx))).ToString();
+        Engine.Step();
+        player.GetComponent<CharacterController>().Move(new Vector3(7, 0, 0));
+        Engine.Run(0.05f);
+        Assert.Equal((true, "bikeIcon", bike), (vc.come_in.activeSelf, vc.come_in.GetComponent<Image>().sprite.name, vc.vehicleToDrive));
+        Engine.Tap(vc.come_in);
+        Assert.Equal((bike.transform, true, true), (player.transform.parent, vc.gaz_btn.activeSelf, dataGlobal.naMaszynie));
+        Assert.All(b.btnKomendy, x => Assert.False(x.interactable));
+        Engine.Press(gas);
+        Engine.Run(1);
+        Engine.Release(gas);
+        Engine.Press(brake);
+        Engine.Run(0.5f);
+        float z0 = bike.transform.position.z;
+        Assert.True(z0 > 1 && fx.transform.Find("redLight").GetComponent<Light>().enabled);
+        Engine.Run(0.25f);
+        Assert.Equal(z0, bike.transform.position.z);
+        Engine.Run(1);
+        Assert.True(bike.transform.position.z < z0 - 0.1f);
+        Engine.Release(brake);
+        Engine.Tap(vc.come_in);
+        Assert.Equal((null, false, false), (player.transform.parent, vc.gaz_btn.activeSelf, dataGlobal.naMaszynie));
+        Assert.True(mch.enabled && player.GetComponent<CharacterController>().enabled && bike.GetComponent<Rigidbody>().isKinematic);
+
+        var car = Add<samochod_ctrl>("car", tag: "auto");
+        (car.agent, car.icon, car.transform.position) = (car.gameObject.AddComponent<NavMeshAgent>(), new Sprite { name = "carIcon" }, player.transform.position);
+        car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        car.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        dataGlobal.p_ulica.Add(Obj("street"));
+        dataGlobal.p_ulica[0].transform.position = new Vector3(0, 0, 100);
+        Engine.Run(0.05f);
+        Assert.Equal((true, "carIcon", 0.1f), (vc.come_in.activeSelf, vc.come_in.GetComponent<Image>().sprite.name, car.agent.speed));
+        Engine.Tap(vc.come_in);
+        Assert.Equal((car.transform, "Untagged", false, false), (player.transform.parent, car.tag, car.enabled, car.agent.enabled));
+        Engine.Tap(vc.come_in);
+        Engine.Run(1.5f);
+        Assert.Equal((null, "auto", true, true), (player.transform.parent, car.tag, car.enabled, car.agent.hasPath));
     }
 
     [Fact]
