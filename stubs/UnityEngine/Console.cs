@@ -55,6 +55,7 @@ namespace UnityEngine
                 }
                 Changes(before, writer);
             }
+            if (QuitRequested) writer.WriteLine("Application.Quit");
         }
 
         static void OnObject(string name, TextWriter writer, Action<GameObject> act)
