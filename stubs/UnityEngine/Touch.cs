@@ -56,7 +56,7 @@ namespace UnityEngine
             for (Transform t = g.transform; t != null; t = t.parent)
             {
                 var handlers = t.gameObject.components.Where(c => c is T && !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled)).ToList();
-                if (!t.gameObject.activeInHierarchy || handlers.Count == 0) continue;
+                if (!t.gameObject || !t.gameObject.activeInHierarchy || handlers.Count == 0) continue;
                 foreach (var h in handlers) call(h as T);
                 return;
             }
