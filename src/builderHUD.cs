@@ -46,6 +46,7 @@ public class builderHUD : MonoBehaviour {
 		if (!enable) {
 			if (gridSystem == null) {
 				gridSystem = world.transform.GetChild (0).gameObject;
+				builderUI = canvasParent.transform.Find ("builder_ui").gameObject;
 			}
 			builderCamera.gameObject.SetActive (true);
 			mainCamera.GetComponent<Camera> ().enabled = false;
