@@ -255,7 +255,7 @@ public static class City
         (jc.chC, jc.postac, jc.lt, jc.rt, jc.audio) = (player.GetComponent<CharacterController>(), player.transform, flames[0], flames[1], Audio(jetControl, "jetpack"));
         (jc.fill, jc.boton, jc.iloscJet, jc.cam) = (fuel, ib, counts[1], cam);
         var hookPanel = UI("hookPanel", hud, false);
-        hookPanel.transform.position = new Vector3(640, 420, 0);
+        hookPanel.transform.position = new Vector3(640, 480, 0);
         var touchHint = UI("touchHint", hud, false);
         hookPanel.AddComponent<hakCtrl>().touchAnim = touchHint;
         var levelUpToUnlock = Txt("levelUpToUnlock", hud, "LEVEL UP TO UNLOCK").gameObject;

@@ -12,5 +12,6 @@ static class Program
         SceneManager.LoadScene(0);
         Engine.Step();
         Engine.Console(Console.In, Console.Out);
+        PlayerPrefs.Save(); // as Unity writes the preferences when the application ends
     }
 }
