@@ -14,6 +14,14 @@ public class LevelTests
         return Obj("lock", button.gameObject);
     }).ToArray();
 
+    /// <summary>The unlock notice in the layout infoUnlockedFunc reads: board, heading box, image, name.</summary>
+    static (Text, Image, Text) Notice(mainCharacterCtrl mch)
+    {
+        mch.infoUnlocked = Obj("infoUnlocked");
+        var board = Obj("board", mch.infoUnlocked);
+        return (Add<Text>("heading", Obj("headingBox", board)), Add<Image>("image", board), Add<Text>("name", board));
+    }
+
     [Fact]
     public void J17_ExperienceLevelsUpAndUnlocks()
     {
@@ -24,12 +32,8 @@ public class LevelTests
         mch.level = Add<Text>("level");
         mch.imgItemu = Enumerable.Range(0, 10).Select(i => new Sprite { name = "item" + i }).ToArray();
         mch.lockedPowerUps = Locks("powerUp", 4);
-        mch.lockedWeapons = Locks("weapon", 5);
-        mch.infoUnlocked = Obj("infoUnlocked");
-        var board = Obj("board", mch.infoUnlocked);
-        var heading = Add<Text>("heading", Obj("headingBox", board));
-        var image = Add<Image>("image", board);
-        var itemName = Add<Text>("name", board);
+        mch.lockedWeapons = Locks("weaponButton", 5);
+        var (heading, image, itemName) = Notice(mch);
         mch.infoUnlocked.SetActive(false);
         Engine.Step();
 
@@ -45,7 +49,7 @@ public class LevelTests
         Assert.True(uziLock != null);
         Engine.Step();
         Assert.True(uziLock == null && mch.lockedPowerUps[0] == null);
-        Assert.True(GameObject.Find("weapon0").GetComponent<Button>().interactable);
+        Assert.True(GameObject.Find("weaponButton0").GetComponent<Button>().interactable);
         Assert.True(GameObject.Find("powerUp0").GetComponent<Button>().interactable);
         Assert.Equal(1, PlayerPrefs.GetInt("uzi"));
 
@@ -55,6 +59,30 @@ public class LevelTests
         Assert.Equal("(i) NEW POWER-UP UNLOCKED", heading.text);
         Assert.Equal("CALL BIKE", itemName.text);
         Assert.Equal(2, PlayerPrefs.GetInt("powerUps"));
-        Assert.False(GameObject.Find("weapon1").GetComponent<Button>().interactable);
+        Assert.False(GameObject.Find("weaponButton1").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void J17_SavedLevelUnlocksAtStartAndNoticeEquipsWeapon()
+    {
+        Engine.Reset();
+        var m = CityTests.Player();
+        m.lockedPowerUps = Locks("powerUp", 4);
+        m.lockedWeapons = Locks("weaponButton", 5);
+        var (heading, _, itemName) = Notice(m);
+        heading.text = "(i) NEW WEAPON UNLOCKED";
+        itemName.text = "MK4";
+        PlayerPrefs.SetInt("exp", 0);
+        PlayerPrefs.SetInt("lvl", 12);
+        Engine.Run(0.05f);
+        bool Open(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
+        Assert.Equal(new[] { true, true, false }, new[] { "powerUp0", "powerUp1", "powerUp2" }.Select(Open));
+        Assert.Equal(new[] { true, true, false }, new[] { "weaponButton0", "weaponButton1", "weaponButton2" }.Select(Open));
+        Assert.True(m.lockedWeapons[1] == null && m.lockedWeapons[2] != null);
+        Assert.Equal(3, m.szk.bron);
+
+        m.wylaczDialogUnlocked();
+        Assert.Equal((2, "30 / 90"), (m.szk.bron, m.szk.ammoCountTxt.text));
+        Assert.False(m.infoUnlocked.activeSelf);
     }
 }
