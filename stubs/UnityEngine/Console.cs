@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<T> Visible<T>() where T : Graphic =>
-            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(c => c.enabled && !c.destroyed).ToList();
+            Active<T>().Where(c => c.enabled).ToList();
 
         static string Format(Vector3 v) => string.Format(inv, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
 

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         static partial void ResetPhysics() => contacts.Clear();
 
-        static IEnumerable<T> Active<T>() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
+        internal static IEnumerable<T> Active<T>() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
 
         /// <summary>The enabled colliders on active objects.</summary>
         internal static List<Collider> Colliders() => Active<Collider>().Where(c => c.enabled).ToList();

@@ -11,8 +11,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public static Camera main => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.SelectMany(
-            GameObject.FindGameObjectsWithTag("MainCamera"), g => g.GetComponents<Camera>()), c => c.enabled);
+        public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").SelectMany(g => g.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);
         float focal => Screen.height / 2f / MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 
         /// <summary>Pixels from the bottom left; z is the depth in front of the camera.</summary>
@@ -38,8 +37,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public bool isVisible => enabled && gameObject.activeInHierarchy && Engine.Live().Any(g => g.activeInHierarchy &&
-            g.GetComponents<Camera>().Any(c => c.enabled && c.Sees(transform.position)));
+        public bool isVisible => enabled && gameObject.activeInHierarchy && Engine.Active<Camera>().Any(c => c.enabled && c.Sees(transform.position));
     }
 
     public class MeshRenderer : Renderer { }
