@@ -100,6 +100,7 @@ public static class City
         var player = O("Player", null, 0, 0, 0, "Player");
         player.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
         var anim = player.AddComponent<Animator>();
+        PlayerTransitions(anim);
         Audio(player, null);
         var mCh = player.AddComponent<mainCharacterCtrl>();
         mCh.enabled = false;
@@ -350,6 +351,16 @@ public static class City
             (adPanel, comeIn.gameObject, aim.transform, szk, endMission, info, plusAmmo);
         mCh.lockedPowerUps = new[] { cmd[1], cmd[0], cmd[2], cmd[3] }.Select(Lock).ToArray();
         mCh.lockedWeapons = new[] { 1, 2, 5, 4, 3 }.Select(i => Lock(weaponButtons[i])).ToArray();
+    }
+
+    /// <summary>The player's animator controller: it leaves the hook's state when "hak" is cleared.</summary>
+    public static void PlayerTransitions(Animator a) => Engine.Transition(a, "bazooka_hak", "bazooka_stoi", "hak", false);
+
+    /// <summary>The parrot's animator controller: it flies while "canFly" is set and lands when "canLand" is.</summary>
+    public static void ParrotTransitions(Animator a)
+    {
+        Engine.Transition(a, null, "fly", "canFly", true);
+        Engine.Transition(a, "fly", "land", "canLand", true);
     }
 
     static GameObject O(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, string tag = null)

@@ -1,6 +1,6 @@
 // The host side of the engine stand-in: the frame loop, the lifecycle of objects and behaviours,
-// Invoke and coroutine scheduling, deferred destroys, scene and resource registries. Unity has no
-// public API for these; tests and the start drive the game through this class.
+// Invoke and coroutine scheduling, the animators' transitions, deferred destroys, scene and resource
+// registries. Unity has no public API for these; tests and the start drive the game through this class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +59,10 @@ namespace UnityEngine
         public static float GetVirtualAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
 
         public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
+        /// <summary>Declares a transition of the animator's controller (an asset in Unity): from the state `from`
+        /// (null: any state) to `to` when the bool `boolName` has `value`; the animator takes it after Update.</summary>
+        public static void Transition(Animator animator, string from, string to, string boolName, bool value) =>
+            animator.transitions.Add((from, to, boolName, value));
         public static void RegisterResource(string path, Object obj)
         {
             if (obj is GameObject g) MarkAsset(g);
@@ -106,6 +110,8 @@ namespace UnityEngine
             }
             foreach (var co in coroutines.ToList())
                 if (!co.done && Ready(co)) Resume(co);
+            foreach (var a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
+                if (a.enabled) a.Follow();
             foreach (var co in coroutines.ToList())
                 if (!co.done && co.wait is WaitForEndOfFrame) Resume(co);
             while (pendingDestroy.Count > 0)

@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering-side components: Camera (a pinhole projection over Screen),
 // renderers (visible when in front of an enabled camera and on the screen), meshes, lights,
-// textures, sprites, audio, the animator, particle systems (emission, particle rays) and the
-// navigation agent. There is no renderer: the rest hold their values.
+// textures, sprites, audio, the animator (with the transitions the scene declares), particle systems
+// (emission, particle rays) and the navigation agent. There is no renderer: the rest hold their values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +100,14 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
         public bool IsInTransition(int layer) => false;
+        /// <summary>The controller's transitions, which Engine.Transition declares.</summary>
+        internal List<(string from, string to, string name, bool value)> transitions = new List<(string, string, string, bool)>();
+        /// <summary>The animator's update after the scripts' Update: takes the first transition whose condition holds.</summary>
+        internal void Follow()
+        {
+            var t = transitions.FirstOrDefault(t => (t.from ?? state) == state && t.to != state && GetBool(t.name) == t.value);
+            if (t.to != null) state = t.to;
+        }
     }
 
     public class ParticleSystem : Component

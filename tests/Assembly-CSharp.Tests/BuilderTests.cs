@@ -188,11 +188,10 @@ public class BuilderTests
         Engine.Reset();
         Island();
         var ara = GameObject.Find("ara");
-        var (target, anim) = (ara.transform.parent, ara.GetComponent<Animator>());
+        var target = ara.transform.parent;
+        City.ParrotTransitions(ara.GetComponent<Animator>());
         Engine.Step();
         Engine.Click(Camera.main.WorldToScreenPoint(ara.transform.position));
-        Assert.Equal("prepareToFly", anim.state);
-        anim.Play("fly");
         Engine.Run(1);
         Assert.Equal(("shoulder", new Vector3(-2, 1, 0)), (ara.transform.parent.name, ara.transform.localPosition));
         Engine.Click(Camera.main.WorldToScreenPoint(ara.transform.position));

@@ -27,7 +27,7 @@ public class CityTests
         Obj("legs", model); Obj("arms", model);
         Obj("chest", model).transform.localPosition = Vector3.up;
         var m = p.AddComponent<mainCharacterCtrl>();
-        m._animator = p.AddComponent<Animator>();
+        City.PlayerTransitions(m._animator = p.AddComponent<Animator>());
         m._speedMovement = 10;
         m.auto_target = Obj("auto_target", p).transform;
         m.score = Add<Text>("score"); m.exp = Add<Text>("exp"); m.level = Add<Text>("level"); m.hpGracza = Add<Text>("hp");
@@ -220,21 +220,24 @@ public class CityTests
         Engine.Reset();
         var m = Player();
         var wall = Add<BoxCollider>("wall");
-        wall.transform.position = new Vector3(0, 4, 40);
         wall.size = new Vector3(20, 20, 1);
         var hook = Add<hakCtrl>("hookPanel");
         hook.touchAnim = Obj("touchHint");
         Engine.Step();
-        hook.OnPointerDown(new PointerEventData { pressPosition = new Vector2(640, 360) });
-        Assert.Equal(new Vector3(0, 4, 39.5f), dataGlobal.hakPosition);
-        Assert.False(hook.gameObject.activeSelf || hook.touchAnim.activeSelf);
-        Engine.Step();
-        Assert.Equal("x2", m.iloscHak.text);
-        Engine.Run(3);
-        Assert.False(dataGlobal.uruchomHak);
-        Assert.InRange(Vector3.Distance(m.transform.position, dataGlobal.hakPosition), 9f, 10f);
-        Assert.Equal(2, PlayerPrefs.GetInt("iloscHak"));
-        Assert.Equal(60f, Camera.main.fieldOfView);
+        for (int z = 40; z < 90; z += 40)
+        {
+            wall.transform.position = new Vector3(0, 4, z);
+            hook.OnPointerDown(new PointerEventData { pressPosition = new Vector2(640, 360) });
+            Assert.Equal(new Vector3(0, 4, z - .5f), dataGlobal.hakPosition);
+            Assert.False(hook.gameObject.activeSelf || hook.touchAnim.activeSelf);
+            Engine.Run(.5f);
+            Assert.Equal(("x" + (3 - z / 40), 100f), (m.iloscHak.text, Camera.main.fieldOfView));
+            Engine.Run(3);
+            Assert.False(dataGlobal.uruchomHak);
+            Assert.InRange(Vector3.Distance(m.transform.position, dataGlobal.hakPosition), 9f, 10f);
+            Assert.Equal(3 - z / 40, PlayerPrefs.GetInt("iloscHak"));
+            Assert.Equal(60f, Camera.main.fieldOfView);
+        }
         NoErrors();
     }
 
