@@ -356,12 +356,8 @@ public static class City
     /// <summary>The player's animator controller: it leaves the hook's state when "hak" is cleared.</summary>
     public static void PlayerTransitions(Animator a) => Engine.Transition(a, "bazooka_hak", "bazooka_stoi", "hak", false);
 
-    /// <summary>The parrot's animator controller: it flies while "canFly" is set and lands when "canLand" is.</summary>
-    public static void ParrotTransitions(Animator a)
-    {
-        Engine.Transition(a, null, "fly", "canFly", true);
-        Engine.Transition(a, "fly", "land", "canLand", true);
-    }
+    /// <summary>The parrot's animator controller: from any state it flies once "canFly" is set.</summary>
+    public static void ParrotTransitions(Animator a) => Engine.Transition(a, null, "fly", "canFly", true);
 
     static GameObject O(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, string tag = null)
     {
