@@ -11,14 +11,27 @@ public class doCelu_multi : MonoBehaviour {
     public bool isRobot;
     void Start()
     {
+        bHUD = GameObject.FindGameObjectWithTag("gameCtrl").GetComponent<builderHUD>();
+        transform.LookAt(globalData.dataGlobal.cel);
+        transform.GetComponent<Rigidbody>().AddForce(transform.TransformDirection(new Vector3(0, 15, 12000)));
     }
 
     void OnCollisionEnter(Collision coll)
     {
+        if (coll.collider.tag == "mech" || coll.collider.tag == "auto")
+        {
+            dodajWynik(coll);
+        }
+        else
+        {
+            DestroyObject(transform.GetComponent<MeshRenderer>());
+            Invoke("zniszcz", 1.0f);
+        }
     }
 
 	void zniszcz()
     {
+        Destroy(transform.gameObject);
 	}
 
 	void zmienKolorTekstu()
@@ -90,7 +103,7 @@ public class doCelu_multi : MonoBehaviour {
 		}
 
 		GameObject it = GameObject.FindGameObjectWithTag("Player");
-		mainCharacterCtrl mCharCtrl = it.GetComponent<mainCharacterCtrl>();
+		mainChar_multi mCharCtrl = it.GetComponent<mainChar_multi>();
 		mCharCtrl.aktualnijExp();
 
         globalData.dataGlobal.poziomZadowolenia += 0.2f;

@@ -228,6 +228,11 @@ public class mainChar_multi : MonoBehaviour {
 		}
 	}
 
+	void levelUpAnimFunc(){
+		infoItemow (10, true);
+		levelUpAnim.Play ("anim_levelUp");
+	}
+
 	public void infoItemow(int ileDodac, bool czyToNagroda){
 		string jakiItem = globalData.dataGlobal.rodzajItemu;
 		if (jakiItem == "rakieta") {

@@ -20,6 +20,7 @@ public class strzelaj : MonoBehaviour {
 		int ilosc = PlayerPrefs.GetInt ("iloscRakiet");
 		if (ilosc > 0 && !globalData.dataGlobal.mozeStrzelac) {
 			if (multiplayer) {
+				Instantiate (rakieta,punktyStrzalu [0].position,Quaternion.identity);
 			} else {
 				GameObject rak = Instantiate (rakieta,punktyStrzalu [0].position,Quaternion.identity) as GameObject;
 			}

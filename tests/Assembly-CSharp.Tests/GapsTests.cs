@@ -177,7 +177,6 @@ public class GapsTests
     {
         Engine.Reset();
         Add<Camera>("Main Camera", tag: "MainCamera");
-        Add<builderHUD>("gameCtrl", tag: "gameCtrl");
         var player = Obj("Player", tag: "Player");
         player.AddComponent<CharacterController>();
         var anim = player.AddComponent<Animator>();
@@ -196,6 +195,9 @@ public class GapsTests
         m.iloscItemu = Add<Text>("itemCount");
         m.imgItemu = Enumerable.Range(0, 5).Select(i => new Sprite { name = "item" + i }).ToArray();
         m.infoMineraly = Obj("itemNotice");
+        (m.levelUpAnim, m.nagrodyImg, m.iloscNagrody) = (Add<Animator>("levelUp"), Add<Image>("rewardImg"), Add<Text>("rewardCount"));
+        var h = Add<AudioSource>("gameCtrl", tag: "gameCtrl").gameObject.AddComponent<builderHUD>();
+        (h.soundClips, h.punktacjaImgs) = (new AudioClip[19], new Sprite[1]);
         dataGlobal.uruchomHak = false;
         Engine.Step();
 
@@ -220,11 +222,28 @@ public class GapsTests
         Assert.True(Vector3.Distance(player.transform.position, dataGlobal.hakPosition) <= 10f);
         Assert.Equal(2, PlayerPrefs.GetInt("iloscHak"));
 
+        var s = Add<strzelaj>("rocketButton");
+        (s.multiplayer, s.mchctrl_multi, s.mainCharAnim, s.iloscRakiet, s.animOdejmnij) = (true, m, anim, Add<Text>("rockets"), Add<Animator>("minusOne"));
+        s.punktyStrzalu = new[] { Obj("launcher").transform };
+        s.rakieta = Obj("rakieta");
+        s.rakieta.AddComponent<Rigidbody>();
+        s.rakieta.AddComponent<BoxCollider>();
+        s.rakieta.AddComponent<MeshRenderer>();
+        s.rakieta.AddComponent<doCelu_multi>().punktyImg = Engine.MarkAsset(Add<Image>("points").gameObject);
+        Engine.MarkAsset(s.rakieta);
+        Obj("Canvas", tag: "canvas");
+        var score = Add<Text>("wynik", tag: "wynik");
+        var car = Add<BoxCollider>("car", tag: "auto");
+        dataGlobal.cel = car.transform.position = new Vector3(0, 0, -40);
         PlayerPrefs.SetInt("exp", 99);
-        m.aktualnijExp();
-        Assert.Equal(("EXP 0/100", 1), (m.exp.text, PlayerPrefs.GetInt("level")));
-        PlayerPrefs.SetInt("iloscJetpack", 2);
         dataGlobal.rodzajItemu = "jetpack";
+        s.strzelanie();
+        Assert.NotNull(GameObject.Find("rakieta(Clone)"));
+        Engine.Run(1.5f);
+        Assert.True(car == null);
+        Assert.Equal(("100", "EXP 0/100", 1, "x10"), (score.text, m.exp.text, PlayerPrefs.GetInt("level"), m.iloscNagrody.text));
+        Assert.Null(GameObject.Find("rakieta(Clone)"));
+        PlayerPrefs.SetInt("iloscJetpack", 2);
         m.infoItemow(5, false);
         Assert.Equal((7, "x7", "x5"), (PlayerPrefs.GetInt("iloscJetpack"), m.invetory[1].text, m.iloscItemu.text));
         Assert.True(m.infoMineraly.activeSelf);
