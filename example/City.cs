@@ -37,7 +37,7 @@ public static class City
         var mechModel = O("model", mech);
         mechModel.SetActive(false);
         m.smr = Rig(O("armature", mechModel), 5).AddComponent<SkinnedMeshRenderer>();
-        m.ps = Gun("gun", mech, 0, 0, 4, 1);
+        m.ps = Gun("gun", mechModel, 0, 0, 4, 1);
         m.pktWystrzalu = m.ps.transform;
         m.ps2 = O("flash", m.ps.gameObject).AddComponent<ParticleSystem>();
         m.wrakRobota = explosion;
@@ -172,7 +172,7 @@ public static class City
         fc.pieces = O("pieces", factory);
         fc.allPieces = Enumerable.Range(0, 3).Select(i =>
         {
-            var p = O("piece", fc.pieces, i * 4 - 4, 3, 0);
+            var p = O("piece", fc.pieces, i * 4 - 4, 3, 0, "factory");
             p.AddComponent<detach>();
             p.AddComponent<MeshRenderer>();
             Box(p, Vector3.zero, new Vector3(3, 3, 3), false);
@@ -180,13 +180,19 @@ public static class City
             return p;
         }).ToList();
         fc.pieces.SetActive(false);
+        // Antennas high up, as celownik reads them: each mast's first child, whose first child is drawn.
+        var antennas = O("antennas");
+        foreach (var (x, z) in new[] { (0, 120), (120, 0), (-120, 0), (0, -120) })
+            O("lamp", O("top", O("mast", antennas, x, 0, z), 0, 50, 0)).AddComponent<MeshRenderer>();
 
         var border = O("borderCrossing", null, 0, 0, -300);
         var crossing = border.AddComponent<przejscieGraniczne>();
         Box(border, new Vector3(0, 2, 0), new Vector3(40, 4, 4), true);
         Audio(border, "crossing");
-        var crossingCam = O("crossingCamera", border, 0, 5, -10);
-        crossingCam.AddComponent<Camera>().enabled = false;
+        // Camera.main once the main camera is off (made after it), facing out past the gate, away from the city.
+        var crossingCam = O("crossingCamera", border, 0, 5, 10, "MainCamera");
+        crossingCam.transform.localEulerAngles = new Vector3(0, 180, 0);
+        crossingCam.AddComponent<Camera>();
         crossing.cameraAnim = crossingCam.AddComponent<Animator>();
 
         // The canvas: the HUD under wstepnyUI, the dialogs and the menu beside it.
@@ -203,6 +209,7 @@ public static class City
         var cel = aim.AddComponent<celownik>();
         (cel.mainChar, cel.auto_target) = (player.transform, autoTarget.transform);
         cel.fabryki.Add(factory);
+        cel.wszystkieAnteny = antennas.transform;
         var joystick = UI("Joystick", hud, false);
         var noInfo = Txt("noInfo", hud, "");
         noInfo.gameObject.AddComponent<Animator>();
@@ -323,6 +330,7 @@ public static class City
         var plusAmmo = UI("plusAmmo", canvas, false);
         Txt("plusAmmoText", plusAmmo, "+ AMMO");
         var levelUp = UI("levelUp", canvas);
+        Btn("rewardButton", levelUp, mCh.dodajNagrode);
         (crossing.ui, crossing.uiCelownik, crossing.ibotonC, crossing.zaladujScene) = (hud, aim, ib, 0);
         crossing.zmnniejszObraz = UI("screenShrink", canvas).AddComponent<Animator>();
         crossing.sciemnijObraz = UI("screenFade", canvas).AddComponent<Animator>();

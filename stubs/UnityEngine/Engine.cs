@@ -195,6 +195,7 @@ namespace UnityEngine
 
         static void Deactivate(GameObject g)
         {
+            foreach (var ps in g.components.OfType<ParticleSystem>()) ps.SwitchedOff();
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
             {
                 StopCoroutines(c => c.owner == (object)b);

@@ -117,6 +117,8 @@ namespace UnityEngine
         public bool isStopped => !isPlaying;
         public int particleCount => ages.Count;
         public void Stop() => isPlaying = false;
+        /// <summary>Its object switched off: as in Unity, it stops and its particles go.</summary>
+        internal void SwitchedOff() { isPlaying = false; ages.Clear(); }
 
         /// <summary>Emits 10 particles a second from now on, the first at the next step.</summary>
         public void Play()

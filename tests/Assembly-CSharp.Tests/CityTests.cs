@@ -212,6 +212,24 @@ public class CityTests
         Engine.Run(0.05f);
         Assert.Equal(node.transform.position, dataGlobal.cel);
         NoErrors();
+
+        // The city: an awake mech beside the unbroken factory, then an antenna from the jetpack.
+        Engine.Reset();
+        var pg = StartTests.LoadCity();
+        pg.playGameOn();
+        Engine.Step();
+        PlayerPrefs.SetInt("lvl", 5);
+        pg.mCh.transform.position = new Vector3(-40, 0, 19);
+        Object.Instantiate(pg.tm.mech, new Vector3(-28, 0, 38), Quaternion.identity);
+        Engine.Run(1);
+        Assert.Equal(new Vector3(-28, 4, 38), dataGlobal.cel);
+        pg.mCh.transform.position = Vector3.zero;
+        Engine.Tap(pg.iBoton);
+        Engine.Tap(GameObject.Find("jetpackCommand"));
+        Engine.Press(GameObject.Find("jetpackButton"));
+        Engine.Run(4.5f);
+        Assert.Equal(new Vector3(0, 50, 120), dataGlobal.cel);
+        NoErrors();
     }
 
     [Fact]
@@ -366,6 +384,18 @@ public class CityTests
         Engine.Step();
         Assert.True(mech == null && GameObject.Find("ammo(Clone)") != null && GameObject.Find("uziAmmo(Clone)") == null);
         NoErrors();
+
+        // The city's mech, put to sleep mid-burst, stops firing.
+        Engine.Reset();
+        var pg = StartTests.LoadCity();
+        pg.playGameOn();
+        Engine.Step();
+        mech = Object.Instantiate(pg.tm.mech, new Vector3(0, 0, 15), Quaternion.Euler(0, 180, 0)).GetComponent<mechCtrl>();
+        Engine.Run(1.1f);
+        Assert.True(mech.ps.isPlaying);
+        pg.mCh.transform.position = Vector3.back * 100;
+        Engine.Step();
+        Assert.False(mech.ps.isPlaying || mech.ps2.isPlaying);
     }
 
     [Fact]

@@ -170,6 +170,18 @@ public class GapsTests
             mch.dodajNagrode();
             Assert.Equal(11, PlayerPrefs.GetInt(key));
         }
+
+        // The city: after a level-up, the levelUp panel's reward button gives 10 of the last kind (hooks).
+        Engine.Reset();
+        var pg = StartTests.LoadCity();
+        pg.playGameOn();
+        Engine.Step();
+        PlayerPrefs.SetInt("exp", 99);
+        pg.mCh.aktualnijExp();
+        Engine.Run(1.1f);
+        Assert.Equal("x10", GameObject.Find("rewardCount").GetComponent<Text>().text);
+        Engine.Tap(GameObject.Find("rewardButton"));
+        Assert.Equal((13, "x13"), (PlayerPrefs.GetInt("iloscHak"), GameObject.Find("hooks").GetComponent<Text>().text));
     }
 
     [Fact]

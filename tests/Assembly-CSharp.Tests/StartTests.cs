@@ -8,7 +8,7 @@ using static Build;
 /// <summary>The start's jobs, on the example's city scene (build index 0) as the start loads it.</summary>
 public class StartTests
 {
-    static playGame LoadCity()
+    internal static playGame LoadCity()
     {
         Engine.RegisterScene(0, "city", City.Build);
         SceneManager.LoadScene(0);
@@ -107,6 +107,14 @@ public class StartTests
         Engine.Reset();
         var pg = LoadCity();
         Engine.RegisterScene(1, "next", () => Obj("nextCity"));
+        pg.playGameOn();
+        Engine.Step();
+        // On foot: the crossing camera is Camera.main once the main camera is off; the city reloads.
+        pg.mCh.transform.position = Vector3.back * 300;
+        Engine.Run(7.1f);
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+        Assert.True(pg == null);
+        pg = GameObject.Find("playButton").GetComponent<playGame>();
         pg.playGameOn();
         Engine.Step();
         PlayerPrefs.SetInt("lvl", 5);
