@@ -350,6 +350,91 @@ public static class City
             (adPanel, comeIn.gameObject, aim.transform, szk, endMission, info, plusAmmo);
         mCh.lockedPowerUps = new[] { cmd[1], cmd[0], cmd[2], cmd[3] }.Select(Lock).ToArray();
         mCh.lockedWeapons = new[] { 1, 2, 5, 4, 3 }.Select(i => Lock(weaponButtons[i])).ToArray();
+
+        // Builder mode: the island east of the start, under gameCtrl, which play switches on (its scripts look
+        // gameCtrl up as they wake). Its 4 x 4 tiles are 4 apart; the builder camera looks straight down on them
+        // at 20 pixels a metre (grid0 at the screen's 520 240, grid15 at 760 480).
+        var palm = Prefab(O("palm", null, 0, 0, 0, "palm"));
+        palm.AddComponent<CapsuleCollider>().enabled = false;
+        palm.AddComponent<gridRays>().enabled = false;
+        O("grid_ray", palm, 0, 2, 0).transform.localEulerAngles = new Vector3(90, 0, 0);
+        Engine.RegisterResource("environment/palm", palm);
+        Engine.RegisterResource("environment/build_palm", palm);
+        foreach (var mineral in new[] { "wood", "leaves", "seed" })
+        {
+            var item = UI(mineral, null, tag: mineral);
+            item.AddComponent<CanvasGroup>();
+            item.AddComponent<dragItem>();
+            Txt("n", UI("count", item, false), "");
+            Engine.RegisterResource("inventory/" + mineral, item);
+            O(mineral + "Info", follow.target.gameObject).SetActive(false); // rotateObj's notices: the player's third child
+        }
+        O("shoulder", O("arm", player.transform.Find("model/head").gameObject)); // where the parrot lands
+
+        var world = O("world", gameCtrl, 40, 0, 16, "world");
+        var grids = world.AddComponent<loadGridData>();
+        var gridSystem = O("grid_system", world);
+        for (int i = 0; i < 16; i++)
+        {
+            var tile = O("grid" + i, gridSystem, i % 4 * 4 - 6, 0, i / 4 * 4 - 6, "grid_on");
+            tile.AddComponent<MeshRenderer>().enabled = false;
+            Box(tile, Vector3.zero, new Vector3(4, 0.2f, 4), false).enabled = false;
+        }
+        var ara = O("ara", O("ara_target", world, -8, 2, 8));
+        O("wings", ara);
+        O("tail", ara);
+        O("sparkles", ara).SetActive(false);
+        Box(ara, Vector3.zero, Vector3.one, false);
+        ara.AddComponent<Animator>();
+        ara.AddComponent<ara_Ctrl>();
+        var pile = O("pile", world, -10, 0, -4);
+        foreach (var (mineral, x) in new[] { ("wood", 0f), ("wood", 0.4f), ("leaves", 0.8f) })
+        {
+            var piece = O(mineral, pile, x, 0.5f, 0, mineral);
+            piece.AddComponent<MeshRenderer>();
+            Box(piece, Vector3.zero, Vector3.one, true);
+            piece.AddComponent<rotateObj>();
+        }
+        var place = O("housePlace", world, 12, 0, 0);
+        place.AddComponent<objBuildTrigger>();
+        Box(place, new Vector3(0, 1, 0), new Vector3(4, 2, 4), true);
+        O("grids_data", place).SetActive(false);
+        var icon = O("houseIcon", place, 0, 3, 0, "allIconsToShowHide");
+        var editor = icon.AddComponent<onTouchOpenEditor>();
+        (editor.uiOfBuilder, editor.enabled) = ("houseEditor", false);
+        icon.AddComponent<SpriteRenderer>().enabled = false;
+        Box(icon, Vector3.zero, new Vector3(2, 2, 2), false).enabled = false;
+        foreach (var z in new[] { -4, 4 })
+        {
+            var e = O("blackEnemy", world, -14, 0, z).AddComponent<enemy>();
+            e.mainCharacter = player.transform;
+            e.gameObject.AddComponent<Animator>();
+            Box(e.gameObject, new Vector3(0, 1, 0), new Vector3(1, 2, 1), false);
+            O("body", e.gameObject).AddComponent<SkinnedMeshRenderer>();
+            O("die", e.gameObject).AddComponent<ParticleSystem>();
+            Bind(e.gameObject.AddComponent<EventTrigger>(), EventTriggerType.PointerUp, e.healthSubtract); // in the game its animation events hit it
+        }
+        var builderCam = O("builderCamera", null, 40, 31.3f, 16, "MainCamera");
+        builderCam.transform.localEulerAngles = new Vector3(90, 0, 0);
+        var bCam = builderCam.AddComponent<Camera>();
+        builderCam.SetActive(false);
+
+        var builderUI = UI("builder_ui", canvas, false);
+        var palmItem = UI("palmItem", builderUI, tag: "palm");
+        palmItem.transform.position = new Vector3(640, 60, 0);
+        palmItem.AddComponent<DragHandeler>().cameraS = bCam;
+        Btn("weaponButton", builderUI, bHUD.enableWeapon);
+        Btn("inventoryButton", builderUI, bHUD.activateInventory);
+        Btn("saveButton", builderUI, grids.saveAllGridData);
+        var editors = UI("all_builder_UI", canvas);
+        UI("houseEditor", editors, false);
+        var inventory = UI("inventory", canvas, false, "inventory");
+        var slots = UI("minerals", UI("left_side", inventory));
+        for (int i = 0; i < 4; i++) UI("slot" + i, slots).AddComponent<dropItem>().transform.position = new Vector3(100 + 100 * i, 600, 0);
+        var craft = UI("craft", inventory).AddComponent<dropItem>();
+        (craft.craft, craft.transform.position) = (true, new Vector3(700, 600, 0));
+        Btn("builderButton", shoot, bHUD.enableBuilder);
+        (bHUD.builderCamera, bHUD.allBuilderUI, bHUD.inventory, grids.inventory) = (builderCam.transform, editors, inventory.transform, inventory.transform);
     }
 
     static GameObject O(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, string tag = null)

@@ -47,6 +47,7 @@ public class builderHUD : MonoBehaviour {
 			if (gridSystem == null) {
 				gridSystem = world.transform.GetChild (0).gameObject;
 				builderUI = canvasParent.transform.Find ("builder_ui").gameObject;
+				mainCamera = GameObject.FindGameObjectWithTag ("MainCamera");
 			}
 			builderCamera.gameObject.SetActive (true);
 			mainCamera.GetComponent<Camera> ().enabled = false;
@@ -126,6 +127,10 @@ public class builderHUD : MonoBehaviour {
 				bc.enabled = false;
 			}
 		}
+	}
+
+	void Update(){
+		updateMesh ();
 	}
 
 	void updateMesh(){

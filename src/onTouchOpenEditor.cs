@@ -49,7 +49,7 @@ public class onTouchOpenEditor : MonoBehaviour {
     {
         // After a disable, an open editor counts as closed, so the next click takes the opening
         // branch; updateMeshBool is cleared either way.
-        isEnabled = !isEnabled;
+        isEnabled = false;
         gameCtrl.GetComponent<builderHUD>().updateMeshBool = false;
     }
 

@@ -179,7 +179,13 @@ namespace UnityEngine
                 Engine.Call(b, method, value == null ? null : new[] { value });
         }
 
-        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        /// <summary>The first active object by name, or by a path of names ("craft/wood(Clone)": wood(Clone) under craft).</summary>
+        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => Named(g.trans, name) && g.activeInHierarchy);
+        static bool Named(Transform t, string path)
+        {
+            int slash = path.LastIndexOf('/');
+            return slash < 0 ? t.name == path : t.name == path.Substring(slash + 1) && t.parent != null && Named(t.parent, path.Substring(0, slash));
+        }
         public static GameObject FindGameObjectWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
