@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,10 +9,7 @@ public class BuilderTests
 {
     static builderHUD Play()
     {
-        Engine.RegisterScene(0, "city", City.Build);
-        SceneManager.LoadScene(0);
-        Engine.Step();
-        Tap("playButton");
+        Engine.Tap(StartTests.LoadCity().gameObject);
         Engine.Step();
         return GameObject.Find("gameCtrl").GetComponent<builderHUD>();
     }
