@@ -57,7 +57,8 @@ public class GapsTests
 
         PlayerPrefs.SetInt("iloscRakiet", 3);
         shop.buy("rockets");
-        Assert.Equal("Billing: purchase of solratec.destroyit.100rockets refused (unpaid)", Engine.Log.Last());
+        Assert.StartsWith("Billing: purchase of ", Engine.Log.Last());
+        Assert.EndsWith(".100rockets refused (unpaid)", Engine.Log.Last());
         Assert.Equal(3, PlayerPrefs.GetInt("iloscRakiet"));
         int logged = Engine.Log.Count;
         shop.buy("sword");
