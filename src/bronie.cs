@@ -13,6 +13,8 @@ public class bronie : MonoBehaviour {
 			wszystkieBronie.gameObject.SetActive(true);
 			InvokeRepeating("rozwinBronie",0.04f,0.04f);
 		}else{
+			CancelInvoke ();
+			cyfraBroni = 0;
 			InvokeRepeating("zwinBronie",0.05f,0.05f);
 		}
 	}

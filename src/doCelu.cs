@@ -122,6 +122,7 @@ public class doCelu : MonoBehaviour {
                         Mech.anim.Play("bazooka_koniecgry");
                         Mech.StopAllCoroutines();
                         Mech.transform.GetComponent<SphereCollider>().enabled = false;
+                        Mech.transform.GetComponent<BoxCollider>().enabled = false;
                         Mech.transform.position = new Vector3(Mech.transform.position.x, Mech.transform.position.y - 1f, Mech.transform.position.z);
                         Mech.aSource.Stop();
                         Mech.Invoke("zniszcz", 2);

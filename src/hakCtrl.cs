@@ -23,9 +23,10 @@ public class hakCtrl : MonoBehaviour, IPointerDownHandler {
             y = eventData.pressPosition.y;
             Ray ray = Camera.main.ScreenPointToRay(new Vector3(x, y, 0));
 
-            Physics.Raycast(ray.origin, ray.direction * 10000, out hit);
-            globalData.dataGlobal.hakPosition = hit.point;
-            globalData.dataGlobal.uruchomHak = true;
+            if (Physics.Raycast(ray.origin, ray.direction * 10000, out hit)) {
+                globalData.dataGlobal.hakPosition = hit.point;
+                globalData.dataGlobal.uruchomHak = true;
+            }
             globalData.dataGlobal.graczGlowny.layer = 0;
             touchAnim.SetActive(false);
             transform.gameObject.SetActive(false);

@@ -69,6 +69,7 @@ public class jetpackCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             if (cam.fieldOfView != 60 && globalData.dataGlobal.uruchomHak == false)
             {
 
+                StopCoroutine("zwolnijJetpack");
                 StartCoroutine("zwolnijJetpack");
 
             }
@@ -110,7 +111,7 @@ public class jetpackCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // seconds.
         while (cam.fieldOfView > 60)
         {
-            cam.fieldOfView = cam.fieldOfView - 5 * Time.deltaTime;
+            cam.fieldOfView = Mathf.Max(60, cam.fieldOfView - 5 * Time.deltaTime);
             yield return null;
         }
     }

@@ -341,7 +341,7 @@ public class mainCharacterCtrl : MonoBehaviour
 
 		if (moveVector.sqrMagnitude > 0.001f && !globalData.dataGlobal.koniecGry && !globalData.dataGlobal.uruchomHak) {
 			if (globalData.dataGlobal.jetpack || addJump) {
-				transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+				transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.deltaTime);
 				_rBody.Move (this.transform.forward * _speedMovement * Time.deltaTime);
 			} else {
 				var fwd = this.transform.forward * _speedMovement;
@@ -351,14 +351,14 @@ public class mainCharacterCtrl : MonoBehaviour
 				}
 
 				if (axisVert >= 0 && axisVert < .5f) {
-					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.deltaTime);
 
 				} else if (axisVert > 0.1f) {
-					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.deltaTime);
 					_rBody.Move (fwd * Time.deltaTime);
 
 				} else {
-					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+					transform.Rotate(new Vector3(0, moveVector.x * rotateSpeed, 0) * Time.deltaTime);
 					if (axisVert <= -.9f && axis >= -.5f && axis <= .5f) {
 						_rBody.Move (-fwd / 2f * Time.deltaTime);
 					}
@@ -397,8 +397,8 @@ public class mainCharacterCtrl : MonoBehaviour
 									PlayerPrefs.SetInt ("iloscHak", ptHak);
 									PlayerPrefs.Save ();
 									iloscHak.text = "x" + ptHak;
+									Invoke ("hakEffectStart", 0.2f);
 								}
-								Invoke ("hakEffectStart", 0.2f);
 							}
 						}
 						transform.LookAt (new Vector3 (globalData.dataGlobal.hakPosition.x, this.transform.position.y, globalData.dataGlobal.hakPosition.z));
@@ -497,11 +497,11 @@ public class mainCharacterCtrl : MonoBehaviour
 		int exps = PlayerPrefs.GetInt ("exp") + Random.Range (1,5);
 		if (exps >= 100) {
 			exp.text = "EXP 0/100";
-			int lvl = PlayerPrefs.GetInt ("level") + 1;
+			int lvl = PlayerPrefs.GetInt ("lvl") + 1;
 			level.text = lvl.ToString ();
 			Invoke ("levelUpAnimFunc", 1.0f);
 			aSourceLevelUp.Play ();
-			PlayerPrefs.SetInt ("level", lvl);
+			PlayerPrefs.SetInt ("lvl", lvl);
 			PlayerPrefs.SetInt ("exp", 0);
 			PlayerPrefs.Save ();
 		} else {

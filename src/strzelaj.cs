@@ -53,7 +53,7 @@ public class strzelaj : MonoBehaviour {
 	void koniecAnim () {
 		if (!mainCharAnim.IsInTransition (0)) {
 			mainCharAnim.SetBool ("strzela", false);
-			CancelInvoke ();
+			CancelInvoke ("koniecAnim");
 		}
 	}
 

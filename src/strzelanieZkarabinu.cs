@@ -272,11 +272,11 @@ public class strzelanieZkarabinu : MonoBehaviour
                 hp.anim.Play("bazooka_dostal");
                 hp.mojeZdrowie -= UnityEngine.Random.Range(1, 8) * (bron + 1);
             }
-            else
+            if (hp.mojeZdrowie <= 0)
             {
                 other.tag = "Untagged";
                 globalData.dataGlobal.atakowanie = false;
-                globalData.dataGlobal.atakujaceMniePostacie.Remove(globalData.dataGlobal.atakujaceMniePostacie.Find(x => x == this.gameObject));
+                globalData.dataGlobal.atakujaceMniePostacie.Remove(globalData.dataGlobal.atakujaceMniePostacie.Find(x => x == other));
                 hp.anim.Play("bazooka_koniecgry");
                 hp.StopAllCoroutines();
                 hp.GetComponent<SphereCollider>().enabled = false;

@@ -270,6 +270,7 @@ public class vehicleController : MonoBehaviour
 				else if (vehicleToDrive.tag == "auto")
 				{
 					samochod_ctrl samochod = vehicleToDrive.GetComponent<samochod_ctrl>();
+					wColl = null;
 					samochod.CancelInvoke();
 					samochod.agent.path = new NavMeshPath();
 					samochod.enabled = false; 

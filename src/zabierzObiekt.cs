@@ -192,6 +192,7 @@ public class zabierzObiekt : MonoBehaviour {
 			}
 
 			aSource.Play();
+			bc.enabled = false;
 			Invoke("zniszcz", 1);
 		}//en if
 

@@ -67,7 +67,8 @@ namespace UnityEngine
         }
 
         /// <summary>Sends OnTriggerEnter/Exit and OnCollisionEnter for the pairs whose boxes started or
-        /// stopped meeting over the step; a pair with a disabled collider or inactive object is forgotten.</summary>
+        /// stopped meeting over the step; a pair with a disabled collider or inactive object is forgotten,
+        /// also when an earlier event of the step disabled it.</summary>
         static void Touch(Dictionary<Rigidbody, Vector3> moved)
         {
             var cols = Colliders().OrderBy(c => c.GetInstanceID()).Select(c => (c, box: c.box, rb: c.attachedRigidbody,
@@ -93,7 +94,7 @@ namespace UnityEngine
             contacts.Clear();
             foreach (var p in now) contacts[p.Key] = p.Value;
             foreach (var (a, b) in exits) { Send(a, "OnTriggerExit", b); Send(b, "OnTriggerExit", a); }
-            foreach (var (a, b, trigger, point) in enter)
+            foreach (var (a, b, trigger, point) in enter.Where(e => e.a.enabled && e.b.enabled))
                 if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
                 else
                 {

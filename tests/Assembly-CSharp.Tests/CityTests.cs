@@ -134,7 +134,7 @@ public class CityTests
         Engine.Stick(1, 0.2f);
         Engine.Run(1);
         Assert.Equal(5f, p.position.z, 3);
-        Assert.Equal(12f, p.eulerAngles.y, 2);
+        Assert.Equal(10f, p.eulerAngles.y, 2);
         Engine.Stick(0, 0);
         Engine.Step();
         Assert.False(m._animator.GetBool("biegnie"));
@@ -256,6 +256,8 @@ public class CityTests
             Assert.Equal(3 - z / 40, PlayerPrefs.GetInt("iloscHak"));
             Assert.Equal(60f, Camera.main.fieldOfView);
         }
+        hook.OnPointerDown(new PointerEventData { pressPosition = new Vector2(640, 700) });
+        Assert.False(dataGlobal.uruchomHak);
         NoErrors();
     }
 
@@ -305,6 +307,18 @@ public class CityTests
         Fire(Shell("grenade", "grenade"), new Vector3(0, 0, 40), 3.2f);
         Assert.Equal(3, mechs.Count(x => x.mojeZdrowie == 53));
         Assert.Equal(1, mechs.Count(x => x.mojeZdrowie == 103));
+
+        // A mech killed by a grenade is not killed again by a rocket that reaches it before it goes.
+        mechs.ForEach(x => Object.Destroy(x.gameObject));
+        mech = Mech(new Vector3(0, 0, 40));
+        Obj("b", spots.gameObject); Obj("c", spots.gameObject);
+        Engine.Run(1.1f);
+        Fire(rocket, new Vector3(0, 4, 40), 0.3f);
+        Fire(rocket, new Vector3(0, 4, 40), 0.3f);
+        Fire(Shell("grenade", "grenade"), new Vector3(0, 0, 40), 3.2f);
+        Assert.Equal("2", m.score.text);
+        Fire(rocket, new Vector3(0, 4, 40), 0.3f);
+        Assert.Equal("2", m.score.text);
         NoErrors();
     }
 

@@ -180,7 +180,7 @@ public class GapsTests
         PlayerPrefs.SetInt("exp", 99);
         pg.mCh.aktualnijExp();
         Engine.Run(1.1f);
-        Assert.Equal("x10", GameObject.Find("rewardCount").GetComponent<Text>().text);
+        Assert.Equal(("x10", 2), (GameObject.Find("rewardCount").GetComponent<Text>().text, PlayerPrefs.GetInt("lvl")));
         Engine.Tap(GameObject.Find("rewardButton"));
         Assert.Equal((13, "x13"), (PlayerPrefs.GetInt("iloscHak"), GameObject.Find("hooks").GetComponent<Text>().text));
     }

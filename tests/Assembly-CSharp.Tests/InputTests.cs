@@ -114,8 +114,11 @@ public class InputTests
         Engine.Release(jc);
         Engine.Run(0.25f);
         Assert.InRange(player.position.y, top - 5.5f, top - 4.5f);
-        Assert.True(!jc.lt.isPlaying && jc.cam.fieldOfView < 90);
+        Assert.True(!jc.lt.isPlaying);
+        Assert.InRange(jc.cam.fieldOfView, 88.5f, 88.8f);
         Assert.InRange(b.paliwoJetpacka.fillAmount, 0.94f, 0.96f);
+        Engine.Run(6);
+        Assert.Equal(60f, jc.cam.fieldOfView);
 
         player.position = new Vector3(0, 100, 0);
         b.paliwoJetpacka.fillAmount = 0.01f;
