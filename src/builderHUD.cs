@@ -155,7 +155,7 @@ public class builderHUD : MonoBehaviour {
 			RaycastHit hit;
 			Physics.Raycast (mainCharacter.transform.position - new Vector3 (0f, -2f), mainCharacter.transform.TransformDirection (Vector3.down*100f), out hit, 100f);
 
-			if (hit.collider.tag=="grid_on") {
+			if (hit.collider && hit.collider.tag=="grid_on") {
 				MeshRenderer mrChild = hit.collider.GetComponent<MeshRenderer> ();
 				mrChild.enabled = false;
 				BoxCollider bcChild = hit.collider.GetComponent<BoxCollider> ();

@@ -62,7 +62,7 @@ public class dropItem : MonoBehaviour, IDropHandler {
                     }
                     dragItem.itemBeingDragged.transform.SetParent(transform);
                 }
-            }else if(PlayerPrefs.GetInt(dragItem.itemBeingDragged.transform.tag) >= 0)
+            }else if(!dragItem.itemBeingDragged.GetComponent<dragItem>().craftMode && PlayerPrefs.GetInt(dragItem.itemBeingDragged.transform.tag) >= 0)
             {
                 proxy = Instantiate(Resources.Load("inventory/" + dragItem.itemBeingDragged.tag)) as GameObject;
                 Debug.Log("Loading resource: 'inventory/" + dragItem.itemBeingDragged.tag + "'");

@@ -56,19 +56,19 @@ public class loadGridData : MonoBehaviour
 
                 if (chooseType == 1)
                 {
-                    int kierunek = Random.Range(1, 4);
+                    int kierunek = Random.Range(1, 5);
                     if(kierunek == 1)
                     {
                         rotFace = Quaternion.identity;
                     }else if(kierunek == 2)
                     {
-                        rotFace = new Quaternion(0, 90, 0, 0);
+                        rotFace = Quaternion.Euler(0, 90, 0);
                     }else if(kierunek == 3)
                     {
-                        rotFace = new Quaternion(0, 180, 0, 0);
+                        rotFace = Quaternion.Euler(0, 180, 0);
                     }else if(kierunek == 4)
                     {
-                        rotFace = new Quaternion(0, 270, 0, 0);
+                        rotFace = Quaternion.Euler(0, 270, 0);
                     }
 
                     GameObject palmInstance = Instantiate(Resources.Load("environment/build_palm", typeof(GameObject)), targetGrid.transform.position, Quaternion.identity) as GameObject;
@@ -96,22 +96,22 @@ public class loadGridData : MonoBehaviour
                 if (PlayerPrefs.HasKey(targetGrid.name))
                 {
 
-                    int kierunek = Random.Range(1, 4);
+                    int kierunek = Random.Range(1, 5);
                     if (kierunek == 1)
                     {
                         rotFace = Quaternion.identity;
                     }
                     else if (kierunek == 2)
                     {
-                        rotFace = new Quaternion(0, 90, 0, 0);
+                        rotFace = Quaternion.Euler(0, 90, 0);
                     }
                     else if (kierunek == 3)
                     {
-                        rotFace = new Quaternion(0, 180, 0, 0);
+                        rotFace = Quaternion.Euler(0, 180, 0);
                     }
                     else if (kierunek == 4)
                     {
-                        rotFace = new Quaternion(0, 270, 0, 0);
+                        rotFace = Quaternion.Euler(0, 270, 0);
                     }
 
                     switch (PlayerPrefs.GetString(targetGrid.name))
@@ -190,14 +190,13 @@ public class loadGridData : MonoBehaviour
     }
 
     /// <summary>
-    /// Rewrites the saved state from the scene. DeleteAll removes every PlayerPrefs key first, so
-    /// grids emptied since the last save lose their entries. "world" is set again so the next start
-    /// loads instead of regenerating.
+    /// Rewrites the saved state from the scene. Each grid's and slot's key is deleted first, so
+    /// grids emptied since the last save lose their entries; other keys stay. "world" is set again
+    /// so the next start loads instead of regenerating.
     /// </summary>
     public void saveAllGridData()
     {
-        //Wyczysc wszystko i wstaw swoje dane
-        PlayerPrefs.DeleteAll();
+        //Wyczysc klucze kostek i slotow i wstaw swoje dane
         PlayerPrefs.SetString("world", "world");
 
         allGrids = new List<Transform>();
@@ -205,6 +204,7 @@ public class loadGridData : MonoBehaviour
         for (int i = 0; i < gridSystem.transform.childCount; i++)
         {
             Transform targetGrid = gridSystem.transform.GetChild(i);
+            PlayerPrefs.DeleteKey(targetGrid.name);
             // Only the first child of a grid counts, and its tag is the stored value the load
             // switch matches.
             if (targetGrid.transform.childCount != 0)
@@ -223,6 +223,7 @@ public class loadGridData : MonoBehaviour
         for (int i = 0; i < lsMinerals.transform.childCount; i++)
         {
             Transform val = lsMinerals.transform.GetChild(i);
+            PlayerPrefs.DeleteKey(val.name);
 
             if (val.transform.childCount != 0)
             {

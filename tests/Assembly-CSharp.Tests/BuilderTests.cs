@@ -99,7 +99,7 @@ public class BuilderTests
         Assert.Equal("world", PlayerPrefs.GetString("world"));
         PickUp();
         Tap("saveButton");
-        Assert.Equal(("palm", "wood", 2), (PlayerPrefs.GetString(palmed[0]), PlayerPrefs.GetString("slot0"), PlayerPrefs.GetInt("wood")));
+        Assert.Equal(("palm", "wood", 2, 5), (PlayerPrefs.GetString(palmed[0]), PlayerPrefs.GetString("slot0"), PlayerPrefs.GetInt("wood"), PlayerPrefs.GetInt("iloscJetpack")));
 
         Play();
         Assert.Equal(palmed, Palmed());
@@ -130,6 +130,8 @@ public class BuilderTests
         var crafted = craft.GetChild(0).GetComponent<dragItem>();
         Assert.True(crafted.craftMode);
         Assert.Equal(("1", 1, slots.GetChild(0)), (count.text, PlayerPrefs.GetInt("wood"), wood.transform.parent));
+        Engine.Drag(crafted, craft.position, craft);
+        Assert.Equal((1, crafted.transform), (PlayerPrefs.GetInt("wood"), craft.GetChild(0)));
         Engine.Drag(wood, slots.GetChild(2).position, slots.GetChild(2));
         Assert.Equal((slots.GetChild(2), new Vector3(300, 600)), (wood.transform.parent, wood.transform.position));
         Engine.Drag(crafted, slots.GetChild(2).position, slots.GetChild(2));
