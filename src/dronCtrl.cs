@@ -12,7 +12,7 @@ public class dronCtrl : MonoBehaviour {
 	void look(){
         RaycastHit hit;
         Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, 100);
-        if (hit.collider != null && hit.collider.tag == "Player")
+        if (hit.collider == null || hit.collider.tag == "Player")
             return;
 
         GameObject bulletHoleClone = Instantiate(dym, hit.point, Quaternion.FromToRotation(transform.up, hit.normal));

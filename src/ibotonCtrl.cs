@@ -223,9 +223,10 @@ public class ibotonCtrl : MonoBehaviour
                     posStworzeniaRobota = new Vector3(globalData.dataGlobal.graczGlowny.transform.position.x, globalData.dataGlobal.graczGlowny.transform.position.y + 6,
                         globalData.dataGlobal.graczGlowny.transform.position.z) + globalData.dataGlobal.graczGlowny.transform.forward * 15f;
                     Instantiate(spawnEffect, posStworzeniaRobota, Quaternion.identity);
-                    // The use is deducted now, but iloscRobotow only rises when stworzRobota runs
-                    // one second later.
+                    // The use is deducted and iloscRobotow raised now, though stworzRobota runs one
+                    // second later, so requests within that second count toward the cap.
                     Invoke("stworzRobota", 1);
+                    globalData.dataGlobal.iloscRobotow++;
 
                     int tempInt = iloscRobot - 1;
                     PlayerPrefs.SetInt("iloscRobot", tempInt);
@@ -259,14 +260,13 @@ public class ibotonCtrl : MonoBehaviour
     }
     /// <summary>
     /// Drops the police car and the robot back down 6 units from the effect point (to (0,0,15) in
-    /// the robot() example). The robot is then registered in the shared count and list.
+    /// the robot() example). The robot is then registered in the shared list.
     /// </summary>
     void stworzRobota()
     {
         Instantiate(policeCar, posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
-        GameObject temp = Instantiate(robotGracza[UnityEngine.Random.Range(0, 2)], posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
+        GameObject temp = Instantiate(robotGracza[UnityEngine.Random.Range(0, robotGracza.Length)], posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
         globalData.dataGlobal.robotJestWScenie = true;
-        globalData.dataGlobal.iloscRobotow++;
         globalData.dataGlobal.robotyGracza.Add(temp);
     }
     void deaktywujMenuBoton()
@@ -283,7 +283,7 @@ public class ibotonCtrl : MonoBehaviour
         {
             ibotonLeci.gameObject.SetActive(false);
             mesh.gameObject.SetActive(true);
-            CancelInvoke();
+            CancelInvoke("sprawdzCzyDojechal");
         }
         else
         {

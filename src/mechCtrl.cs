@@ -172,10 +172,10 @@ public class mechCtrl : MonoBehaviour {
             }
 
 
-            yield return null;
         }
-        // Once the target is beyond 50 units the coroutine restarts itself, so it keeps polling
-        // until OnTriggerExit stops all coroutines.
+        yield return null;
+        // Once the target is beyond 50 units, or no longer passes the check, the coroutine waits a
+        // frame and restarts itself, so it keeps polling until OnTriggerExit stops all coroutines.
         StartCoroutine("startAttack");
 
     }

@@ -84,8 +84,8 @@ public class mojRobot : MonoBehaviour {
             }
             if (globalData.dataGlobal.atakujaceMniePostacie.Count > 0)
             {
-                // If the list has shrunk below the chosen index, it heads for the first attacker
-                // instead; for example, index 2 with two attackers left targets element 0.
+                // If the list has shrunk below the chosen index, it takes the first attacker
+                // instead; for example, index 2 with two attackers left becomes index 0.
                 if (globalData.dataGlobal.atakujaceMniePostacie.Count > przeciwnik)
                 {
                     if (globalData.dataGlobal.atakujaceMniePostacie.Exists(x => x == globalData.dataGlobal.atakujaceMniePostacie[przeciwnik]) && globalData.dataGlobal.atakujaceMniePostacie[przeciwnik])
@@ -97,7 +97,8 @@ public class mojRobot : MonoBehaviour {
 
                 }
                 else {
-                       nma.SetDestination(globalData.dataGlobal.atakujaceMniePostacie[0].transform.position);
+                       przeciwnik = 0;
+                       if (globalData.dataGlobal.atakujaceMniePostacie[0]) { nma.SetDestination(globalData.dataGlobal.atakujaceMniePostacie[0].transform.position); }
                     
                       }
             }
@@ -106,7 +107,7 @@ public class mojRobot : MonoBehaviour {
             if (nma.velocity == Vector3.zero && !atakuje && globalData.dataGlobal.atakujaceMniePostacie.Count > przeciwnik)
             {
                 
-                if (globalData.dataGlobal.atakujaceMniePostacie.Exists(x => x == globalData.dataGlobal.atakujaceMniePostacie[przeciwnik])) { StartCoroutine("zacznijAtakowacPrzeciwnika"); }
+                if (globalData.dataGlobal.atakujaceMniePostacie.Exists(x => x == globalData.dataGlobal.atakujaceMniePostacie[przeciwnik]) && globalData.dataGlobal.atakujaceMniePostacie[przeciwnik]) { StartCoroutine("zacznijAtakowacPrzeciwnika"); }
             }
 
         }
@@ -128,12 +129,14 @@ public class mojRobot : MonoBehaviour {
     /// <summary>
     /// Each cycle waits 0.5–2 s, aims the muzzle at the chosen attacker and casts a ray forward
     /// from 2 units up. Particles fire only if the first thing hit is not tagged Player or
-    /// robotGracza; then it waits 0.5–1.5 s and restarts.
+    /// robotGracza; then it waits 0.5–1.5 s and restarts. If the chosen attacker is gone after the
+    /// first wait, it ends and clears atakuje, so Update starts it again.
     /// </summary>
     IEnumerator zacznijAtakowacPrzeciwnika()
     {
         atakuje = true;
         yield return new WaitForSeconds(Random.Range(0.5f, 2f));
+        if (globalData.dataGlobal.atakujaceMniePostacie.Count <= przeciwnik || !globalData.dataGlobal.atakujaceMniePostacie[przeciwnik]) { atakuje = false; yield break; }
         nma.updateRotation = true;
         pktWystrzalu.LookAt(globalData.dataGlobal.atakujaceMniePostacie[przeciwnik].transform);
 

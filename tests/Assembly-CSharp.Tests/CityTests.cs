@@ -382,6 +382,17 @@ public class CityTests
         m.transform.position = new Vector3(0, 0, -100);
         Engine.Run(0.05f);
         Assert.False(mech.bc.enabled || mech.anim.enabled || dataGlobal.atakowanie);
+        // Ridden in, left there and then moved off, the bike leaves the mech polling.
+        var bike = Obj("bike", tag: "vehicle_two_wheels");
+        bike.AddComponent<Rigidbody>().isKinematic = true;
+        bike.AddComponent<BoxCollider>();
+        for (int i = 0; i < 5; i++) Obj("part", bike);
+        dataGlobal.naMaszynie = true;
+        Engine.Run(0.05f);
+        Assert.True(mech.bc.enabled);
+        dataGlobal.naMaszynie = false;
+        bike.transform.position = Vector3.back * 100;
+        Engine.Run(0.1f);
         mech.naboje = new[] { mech.naboje[0] }.Concat(Enumerable.Repeat(Engine.MarkAsset(Obj("uziAmmo")), 4)).ToArray();
         mech.zniszcz();
         Engine.Step();
@@ -414,6 +425,10 @@ public class CityTests
         d.dym = Engine.MarkAsset(Obj("smoke"));
         Engine.Step();
         Assert.Contains(d.gameObject, dataGlobal.auta);
+        d.transform.position += Vector3.up * 200;
+        Engine.Run(1.1f);
+        Assert.True(GameObject.Find("smoke(Clone)") == null);
+        d.transform.position -= Vector3.up * 200;
         Engine.Run(1.1f);
         var smoke = GameObject.Find("smoke(Clone)").transform.position;
         Assert.True(smoke.y == 0 && smoke.z > 0 && smoke.z < 30);
@@ -456,6 +471,20 @@ public class CityTests
         Engine.Run(6);
         Assert.InRange(Vector3.Distance(r.transform.position, foe.transform.position), 29, 30);
         Assert.True(gun.isPlaying);
+        // A new attack draws the second attacker, which dies; the robot turns to the one left.
+        dataGlobal.atakowanie = false;
+        Engine.Step();
+        var foe2 = Object.Instantiate(foe, r.transform.position + Vector3.right * 20, Quaternion.identity);
+        dataGlobal.atakujaceMniePostacie = new List<GameObject> { foe, foe2 };
+        Random.InitState(0);
+        dataGlobal.atakowanie = true;
+        Engine.Run(4);
+        Assert.True(bot.pktWystrzalu.forward.x > 0.9f);
+        Object.Destroy(foe2);
+        Engine.Run(6);
+        Assert.True(bot.pktWystrzalu.forward.z > 0.9f);
+        Object.Destroy(foe);
+        Engine.Run(6);
 
         var crate = Obj("crate");
         crate.transform.position = r.transform.position + Vector3.up * 5;
