@@ -127,9 +127,9 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
             }
             StartCoroutine(sound.audioManager("builded", 0f));
-            if (proxy.GetComponent("CapsuleCollider") as CapsuleCollider != null)
+            if (proxy.GetComponent<CapsuleCollider>() != null)
                 proxy.GetComponent<CapsuleCollider>().enabled = true;
-            else if(proxy.GetComponent("BoxCollider") as BoxCollider != null)
+            else if(proxy.GetComponent<BoxCollider>() != null)
                 proxy.GetComponent<BoxCollider>().enabled = true;
             proxy.transform.parent = objectHit;
             DestroyObject(proxy.GetComponent<gridRays>());

@@ -131,11 +131,11 @@ public class loadGridData : MonoBehaviour
 
                     // Saved objects keep a collider switched off, so loading turns on whichever
                     // capsule or box collider the object has.
-                    if (loadedItem.GetComponent("CapsuleCollider") as CapsuleCollider != null)
+                    if (loadedItem.GetComponent<CapsuleCollider>() != null)
                     {
                         loadedItem.GetComponent<CapsuleCollider>().enabled = true;
                     }
-                    else if (loadedItem.GetComponent("BoxCollider") as BoxCollider != null)
+                    else if (loadedItem.GetComponent<BoxCollider>() != null)
                     {
                         loadedItem.GetComponent<BoxCollider>().enabled = true;
                     }
@@ -145,10 +145,10 @@ public class loadGridData : MonoBehaviour
                     loadedItem.transform.localPosition = Vector3.forward;
                     // The tile's own mesh and collider are switched off so only the placed object
                     // shows and takes hits.
-                    MeshRenderer meshRenderer = targetGrid.GetComponent<MeshRenderer>() as MeshRenderer;
+                    MeshRenderer meshRenderer = targetGrid.GetComponent<MeshRenderer>();
                     meshRenderer.enabled = false;
 
-                    BoxCollider boxCollider = targetGrid.GetComponent<BoxCollider>() as BoxCollider;
+                    BoxCollider boxCollider = targetGrid.GetComponent<BoxCollider>();
                     boxCollider.enabled = false;
 
                     targetGrid.transform.tag = "grid_off";

@@ -436,7 +436,7 @@ public class mainCharacterCtrl : MonoBehaviour
 				if (Vector3.Distance (auto_target.transform.position, globalData.dataGlobal.p_ulica [i].transform.position) > 100.0f && wczesniejszy_pkt != globalData.dataGlobal.p_ulica [i].transform.position && Vector3.Distance (auto_target.transform.position, globalData.dataGlobal.p_ulica [i].transform.position) < 250.0f) {
 					ulica = globalData.dataGlobal.p_ulica [i].transform;
 					wczesniejszy_pkt = globalData.dataGlobal.p_ulica [i].transform.position;
-					GameObject autoVar = (GameObject)Instantiate (auta [Random.Range (0, auta.Length)], ulica.transform.position, ulica.transform.rotation);
+					GameObject autoVar = Instantiate (auta [Random.Range (0, auta.Length)], ulica.transform.position, ulica.transform.rotation);
 					globalData.dataGlobal.auta.Add (autoVar);
 					globalData.dataGlobal.liczbaAut++;
 					return;

@@ -103,7 +103,7 @@ public class mechCtrl : MonoBehaviour {
                     // The Exists check keeps this enemy from being added again each frame to the
                     // shared list that mojRobot picks targets from.
                     if (!globalData.dataGlobal.atakujaceMniePostacie.Exists(x => gameObject == x))
-                    { globalData.dataGlobal.atakujaceMniePostacie.Add(transform.transform.gameObject); }
+                    { globalData.dataGlobal.atakujaceMniePostacie.Add(gameObject); }
 
                     // inArea is true only on the first pass after entering, so the alert clip
                     // plays once per entry.

@@ -12,7 +12,7 @@ public class tworzenieItemow : MonoBehaviour {
 	
 	void tworzItem () {
 		if (globalData.dataGlobal.liczbaItemow < 50) {
-			int i = Random.Range (0, (transform.childCount)-0);
+			int i = Random.Range (0, transform.childCount);
 			t = transform.GetChild(i);
 			if (t.childCount <= 0) {
 				int r = Random.Range (0, 9);

@@ -244,7 +244,7 @@ public class vehicleController : MonoBehaviour
 					brakeEffect = vehicleToDrive.transform.Find("effects").Find("brakeEffect");
 					brakeEffect_sand = vehicleToDrive.transform.Find("effects").Find("brakeEffect_sand");
 					audioS = vehicleToDrive.GetComponent<AudioSource> ();
-					ps = (brakeEffect as Transform).GetComponent<ParticleSystem>();
+					ps = brakeEffect.GetComponent<ParticleSystem>();
 
 					vehicleToDrive.GetComponent<Rigidbody>().isKinematic = false;
 				

@@ -125,7 +125,7 @@ namespace globalData {
                     koniecGryFunc();
                 } else {
                     graczGlowny.GetComponent<Animator>().Play("bazooka_dostal");
-                    hpImg.fillAmount = (float)aktualnyHP / 100f;
+                    hpImg.fillAmount = aktualnyHP / 100f;
                     hpText.text = "HP " + aktualnyHP.ToString() + "/100";
                 }
             }
