@@ -74,15 +74,13 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             }
             else if (hit.collider.tag != "grid_on")
             {
-                Vector3 push = hit.point;
-                proxy.transform.position = push;
+                proxy.transform.position = hit.point;
             }
 
         } else {
             if (proxy != null)
             {
-                Vector3 push = hit.point;
-                proxy.transform.position = push;
+                proxy.transform.position = hit.point;
             }
         }
 

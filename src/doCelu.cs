@@ -68,7 +68,6 @@ public class doCelu : MonoBehaviour {
                     Mech.aSource.PlayOneShot(Mech.aClips[2], 1f);
                     globalData.dataGlobal.liczbaMechow--;
                     globalData.dataGlobal.dodajMecha();
-                    int lvl = PlayerPrefs.GetInt ("loadedLvl") *5;
                     int wynik = PlayerPrefs.GetInt ("aktualnyWynik") + 1;
                     PlayerPrefs.SetInt ("aktualnyWynik", wynik);
                     globalData.dataGlobal.score.text = wynik.ToString();
@@ -129,7 +128,6 @@ public class doCelu : MonoBehaviour {
                         Mech.aSource.PlayOneShot(Mech.aClips[2], 1f);
                         globalData.dataGlobal.liczbaMechow--;
                         globalData.dataGlobal.dodajMecha();
-                        int lvl = PlayerPrefs.GetInt("loadedLvl") * 5;
                         int wynik = PlayerPrefs.GetInt("aktualnyWynik") + 1;
                         PlayerPrefs.SetInt("aktualnyWynik", wynik);
                         globalData.dataGlobal.score.text = wynik.ToString();

@@ -15,7 +15,7 @@ public class dronCtrl : MonoBehaviour {
         if (hit.collider == null || hit.collider.tag == "Player")
             return;
 
-        GameObject bulletHoleClone = Instantiate(dym, hit.point, Quaternion.FromToRotation(transform.up, hit.normal));
+        Instantiate(dym, hit.point, Quaternion.FromToRotation(transform.up, hit.normal));
 
 
     }

@@ -15,8 +15,7 @@ public class enemy : MonoBehaviour {
         health = 100;
         anim = transform.GetComponent<Animator>();
         // Speeds between 0.9 and 1.3 keep enemies out of step with each other.
-        float tmpSpeedAnim = Random.Range(0.9f, 1.3f);
-        anim.speed = tmpSpeedAnim;
+        anim.speed = Random.Range(0.9f, 1.3f);
     }
 
     // Update is called once per frame

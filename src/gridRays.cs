@@ -19,14 +19,12 @@ public class gridRays : MonoBehaviour {
         if (transform.tag == "palm") {
             anyRayIsFalse = new List<bool>(new bool[1]);
             hittenObj = new List<Transform>(new Transform[1]);
-            Transform tmpGridRay = transform.Find("grid_ray");
-            rays.Add(tmpGridRay.transform);
+            rays.Add(transform.Find("grid_ray"));
         } else {
             anyRayIsFalse = new List<bool>(new bool[transform.GetChild(0).childCount]);
             hittenObj = new List<Transform>(new Transform[transform.GetChild(0).childCount]);
             for (int i = 0; i < transform.GetChild(0).childCount; i++) {
-                Transform tmp = transform.GetChild(0).GetChild(i);
-                rays.Add(tmp.transform);
+                rays.Add(transform.GetChild(0).GetChild(i));
             }
         }
     }

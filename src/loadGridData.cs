@@ -209,9 +209,7 @@ public class loadGridData : MonoBehaviour
             // switch matches.
             if (targetGrid.transform.childCount != 0)
             {
-                string keyKoksa = targetGrid.name;
-                string valKoskaNm = targetGrid.transform.GetChild(0).tag;
-                PlayerPrefs.SetString(keyKoksa, valKoskaNm);//Zapisanie typu kostki
+                PlayerPrefs.SetString(targetGrid.name, targetGrid.transform.GetChild(0).tag);//Zapisanie typu kostki
             }
             allGrids.Add(targetGrid);
         }
@@ -227,9 +225,7 @@ public class loadGridData : MonoBehaviour
 
             if (val.transform.childCount != 0)
             {
-                string keyInvItm = val.name;
-                string valInvItm = val.transform.GetChild(0).tag;
-                PlayerPrefs.SetString(keyInvItm, valInvItm);//Zapisanie typu kostki
+                PlayerPrefs.SetString(val.name, val.transform.GetChild(0).tag);//Zapisanie typu kostki
                 // The item count is stored under the item's tag, so two slots holding the same
                 // item type share one count key and the last slot wins.
                 int valInvItmCount = val.transform.GetChild(0).GetComponent<dragItem>().countOfItem;

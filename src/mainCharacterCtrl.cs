@@ -392,8 +392,7 @@ public class mainCharacterCtrl : MonoBehaviour
 									hakLineRender.SetPosition (0, Vector3.zero);
 									hakLineRender.SetPosition (1, Vector3.zero);
 									hakLineRender.enabled = true;
-									int pHak = PlayerPrefs.GetInt ("iloscHak");
-									int ptHak = pHak - 1;
+									int ptHak = PlayerPrefs.GetInt ("iloscHak") - 1;
 									PlayerPrefs.SetInt ("iloscHak", ptHak);
 									PlayerPrefs.Save ();
 									iloscHak.text = "x" + ptHak;

@@ -32,8 +32,7 @@ public class rotateObj : MonoBehaviour {
 			if (!PlayerPrefs.HasKey (transform.tag)) {
 				PlayerPrefs.SetInt (transform.tag,1);
 			}
-            Transform slottt = bHUD.inventory;
-            Transform min1 = slottt.transform.Find("left_side").Find("minerals");
+            Transform min1 = bHUD.inventory.Find("left_side").Find("minerals");
             for (int i = 0; i < min1.transform.childCount; i++)
             {
                 Transform thisMineralSlot2 = min1.transform.GetChild(i);

@@ -22,7 +22,7 @@ public class strzelaj : MonoBehaviour {
 			if (multiplayer) {
 				Instantiate (rakieta,punktyStrzalu [0].position,Quaternion.identity);
 			} else {
-				GameObject rak = Instantiate (rakieta,punktyStrzalu [0].position,Quaternion.identity) as GameObject;
+				Instantiate (rakieta,punktyStrzalu [0].position,Quaternion.identity);
 			}
 			mainCharAnim.SetBool ("strzela", true);
 			InvokeRepeating ("koniecAnim", 0.1f, 0.05f);

@@ -286,7 +286,6 @@ public class strzelanieZkarabinu : MonoBehaviour
                 hp.aSource.PlayOneShot(hp.aClips[2], 1f);
                 globalData.dataGlobal.liczbaMechow -= 1;
                 globalData.dataGlobal.dodajMecha();
-                int lvlExp = PlayerPrefs.GetInt("loadedLvl") * 5;
                 int wynik = PlayerPrefs.GetInt("aktualnyWynik") + 1;
                 PlayerPrefs.SetInt("aktualnyWynik", wynik);
                 globalData.dataGlobal.score.text = wynik.ToString();

@@ -195,8 +195,7 @@ public class vehicleController : MonoBehaviour
 				wheelsMeshes[0].localPosition = new Vector3(0,-1.5f,0.7f);
 				wheelsMeshes[0].rotation = rotation2;
 			
-				float steering1 =CnControls.CnInputManager.GetAxis ("Horizontal");
-				float steering = steering1*25;
+				float steering = CnControls.CnInputManager.GetAxis ("Horizontal")*25;
 				wColl[0].steerAngle = steering;
 				steerMesh.localEulerAngles = new Vector3(0, steering, 0);
 			
