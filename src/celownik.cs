@@ -77,39 +77,39 @@ public class celownik : MonoBehaviour {
 		StartCoroutine ("ustawCelownik");
 	}
 
-	GameObject znajdzNajblizszegoPrzeciwnika(List<GameObject> p){
-		GameObject toRet = null;
-		float a = Mathf.Infinity;
-		Vector3 b = auto_target.position;
-		foreach (GameObject c in p) {
-			if (c == null) {
+	GameObject znajdzNajblizszegoPrzeciwnika(List<GameObject> lista){
+		GameObject najblizszy = null;
+		float najmniejsza = Mathf.Infinity;
+		Vector3 pozycja = auto_target.position;
+		foreach (GameObject obiekt in lista) {
+			if (obiekt == null) {
 				continue;
 			}
-			float t = Vector3.Distance(c.transform.position, b);
-			if (c.transform.childCount > 0) {
-				if (c.tag == "auto") {
-					Transform n = c.transform.GetChild (0);
+			float odleglosc = Vector3.Distance(obiekt.transform.position, pozycja);
+			if (obiekt.transform.childCount > 0) {
+				if (obiekt.tag == "auto") {
+					Transform n = obiekt.transform.GetChild (0);
 					MeshRenderer autoRend = n.GetComponent<MeshRenderer> ();
-					if (t < a && autoRend.isVisible ) {
-						toRet = c;
-						a = t;
+					if (odleglosc < najmniejsza && autoRend.isVisible ) {
+						najblizszy = obiekt;
+						najmniejsza = odleglosc;
 					}
-				} else if (c.tag == "factory") {
-					MeshRenderer noticeM = c.GetComponent<MeshRenderer> ();
-					if (t < a && noticeM.isVisible) {
-						toRet = c;
-						a = t;
+				} else if (obiekt.tag == "factory") {
+					MeshRenderer fabrykaRend = obiekt.GetComponent<MeshRenderer> ();
+					if (odleglosc < najmniejsza && fabrykaRend.isVisible) {
+						najblizszy = obiekt;
+						najmniejsza = odleglosc;
 					}
 				} else {
 					resetujCelownik ();
-					if(t < a){
-						toRet = c;
-						a = t;
+					if(odleglosc < najmniejsza){
+						najblizszy = obiekt;
+						najmniejsza = odleglosc;
 					}
 				}
 			}
 		}
-		return toRet;
+		return najblizszy;
 	}
 
 	void resetujCelownik(){

@@ -102,8 +102,8 @@ public class doCelu_multi : MonoBehaviour {
                
 		}
 
-		GameObject it = GameObject.FindGameObjectWithTag("Player");
-		mainChar_multi mCharCtrl = it.GetComponent<mainChar_multi>();
+		GameObject gracz = GameObject.FindGameObjectWithTag("Player");
+		mainChar_multi mCharCtrl = gracz.GetComponent<mainChar_multi>();
 		mCharCtrl.aktualnijExp();
 
         globalData.dataGlobal.poziomZadowolenia += 0.2f;

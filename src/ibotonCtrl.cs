@@ -116,10 +116,10 @@ public class ibotonCtrl : MonoBehaviour
                 // frame would read zero and end the trip at once.
                 InvokeRepeating("sprawdzCzyDojechal", 2f, 1f);
 
-                int tempI = ilosc - 1;
-                PlayerPrefs.SetInt("iloscPrzyjazdu", tempI);
+                int nowaIlosc = ilosc - 1;
+                PlayerPrefs.SetInt("iloscPrzyjazdu", nowaIlosc);
                 PlayerPrefs.Save();
-                iloscPrzyjazduCount.text = "x" + tempI;
+                iloscPrzyjazduCount.text = "x" + nowaIlosc;
 
             }
         }
@@ -228,9 +228,9 @@ public class ibotonCtrl : MonoBehaviour
                     Invoke("stworzRobota", 1);
                     globalData.dataGlobal.iloscRobotow++;
 
-                    int tempInt = iloscRobot - 1;
-                    PlayerPrefs.SetInt("iloscRobot", tempInt);
-                    iloscRobotCount.text = "x" + tempInt;
+                    int nowaIlosc = iloscRobot - 1;
+                    PlayerPrefs.SetInt("iloscRobot", nowaIlosc);
+                    iloscRobotCount.text = "x" + nowaIlosc;
                 }
                 else
                 {
@@ -265,9 +265,9 @@ public class ibotonCtrl : MonoBehaviour
     void stworzRobota()
     {
         Instantiate(policeCar, posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
-        GameObject temp = Instantiate(robotGracza[UnityEngine.Random.Range(0, robotGracza.Length)], posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
+        GameObject nowyRobot = Instantiate(robotGracza[UnityEngine.Random.Range(0, robotGracza.Length)], posStworzeniaRobota - Vector3.up * 6, Quaternion.identity);
         globalData.dataGlobal.robotJestWScenie = true;
-        globalData.dataGlobal.robotyGracza.Add(temp);
+        globalData.dataGlobal.robotyGracza.Add(nowyRobot);
     }
     void deaktywujMenuBoton()
     {

@@ -94,9 +94,9 @@ public class jetpackCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             // check fires.
             if (fill.fillAmount == 0)
             {
-                int temp = PlayerPrefs.GetInt("iloscJetpack") - 1;
-                PlayerPrefs.SetInt("iloscJetpack", temp);
-                iloscJet.text = "x" + temp;
+                int nowaIlosc = PlayerPrefs.GetInt("iloscJetpack") - 1;
+                PlayerPrefs.SetInt("iloscJetpack", nowaIlosc);
+                iloscJet.text = "x" + nowaIlosc;
                 PlayerPrefs.Save();
                 goUp = false;
                 koniecLotu();

@@ -161,26 +161,26 @@ public class loadGridData : MonoBehaviour
             Transform lsMinerals = inventory.Find("left_side").Find("minerals");
             for (int j = 0; j < lsMinerals.transform.childCount; j++)
             {
-                Transform val = lsMinerals.transform.GetChild(j);
+                Transform slot = lsMinerals.transform.GetChild(j);
 
-                if (PlayerPrefs.HasKey(val.name))
+                if (PlayerPrefs.HasKey(slot.name))
                 {
-                    switch (PlayerPrefs.GetString(val.name))
+                    switch (PlayerPrefs.GetString(slot.name))
                     {
                         case "seed":
-                            loadedItem = Instantiate(Resources.Load("inventory/seed"), val.transform.localPosition, Quaternion.identity) as GameObject;
+                            loadedItem = Instantiate(Resources.Load("inventory/seed"), slot.transform.localPosition, Quaternion.identity) as GameObject;
                             Debug.Log("Loading resource: 'inventory/seed'");
                             break;
                         case "leaves":
-                            loadedItem = Instantiate(Resources.Load("inventory/leaves"), val.transform.localPosition, Quaternion.identity) as GameObject;
+                            loadedItem = Instantiate(Resources.Load("inventory/leaves"), slot.transform.localPosition, Quaternion.identity) as GameObject;
                             Debug.Log("Loading resource: 'inventory/leaves'");
                             break;
                         case "wood":
-                            loadedItem = Instantiate(Resources.Load("inventory/wood"), val.transform.localPosition, Quaternion.identity) as GameObject;
+                            loadedItem = Instantiate(Resources.Load("inventory/wood"), slot.transform.localPosition, Quaternion.identity) as GameObject;
                             Debug.Log("Loading resource: 'inventory/wood'");
                             break;
                     }
-                    loadedItem.transform.SetParent(val);
+                    loadedItem.transform.SetParent(slot);
                     loadedItem.transform.localPosition = Vector3.zero;
                 }
 
@@ -220,18 +220,18 @@ public class loadGridData : MonoBehaviour
 
         for (int i = 0; i < lsMinerals.transform.childCount; i++)
         {
-            Transform val = lsMinerals.transform.GetChild(i);
-            PlayerPrefs.DeleteKey(val.name);
+            Transform slot = lsMinerals.transform.GetChild(i);
+            PlayerPrefs.DeleteKey(slot.name);
 
-            if (val.transform.childCount != 0)
+            if (slot.transform.childCount != 0)
             {
-                PlayerPrefs.SetString(val.name, val.transform.GetChild(0).tag);//Zapisanie typu kostki
+                PlayerPrefs.SetString(slot.name, slot.transform.GetChild(0).tag);//Zapisanie typu kostki
                 // The item count is stored under the item's tag, so two slots holding the same
                 // item type share one count key and the last slot wins.
-                int valInvItmCount = val.transform.GetChild(0).GetComponent<dragItem>().countOfItem;
-                PlayerPrefs.SetInt(val.transform.GetChild(0).transform.tag, valInvItmCount);
+                int countOfItem = slot.transform.GetChild(0).GetComponent<dragItem>().countOfItem;
+                PlayerPrefs.SetInt(slot.transform.GetChild(0).transform.tag, countOfItem);
             }
-            allInventory.Add(val);
+            allInventory.Add(slot);
         }
 
         PlayerPrefs.Save();

@@ -392,10 +392,10 @@ public class mainCharacterCtrl : MonoBehaviour
 									hakLineRender.SetPosition (0, Vector3.zero);
 									hakLineRender.SetPosition (1, Vector3.zero);
 									hakLineRender.enabled = true;
-									int ptHak = PlayerPrefs.GetInt ("iloscHak") - 1;
-									PlayerPrefs.SetInt ("iloscHak", ptHak);
+									int nowaIlosc = PlayerPrefs.GetInt ("iloscHak") - 1;
+									PlayerPrefs.SetInt ("iloscHak", nowaIlosc);
 									PlayerPrefs.Save ();
-									iloscHak.text = "x" + ptHak;
+									iloscHak.text = "x" + nowaIlosc;
 									Invoke ("hakEffectStart", 0.2f);
 								}
 							}
@@ -477,8 +477,8 @@ public class mainCharacterCtrl : MonoBehaviour
 	public void dodajNagrode()
 	{
 		if (globalData.dataGlobal.rodzajItemu == "rakieta") {
-			int rakietySveObj = PlayerPrefs.GetInt ("iloscRakiet") + 10;
-			dodajIzapiszItemUI ("rakieta", rakietySveObj);
+			int rakietyObj = PlayerPrefs.GetInt ("iloscRakiet") + 10;
+			dodajIzapiszItemUI ("rakieta", rakietyObj);
 		}else if (globalData.dataGlobal.rodzajItemu == "jetpack") {
 			int jetpacksObj = PlayerPrefs.GetInt ("iloscJetpack") + 10;
 			dodajIzapiszItemUI ("jetpack", jetpacksObj);
@@ -516,14 +516,14 @@ public class mainCharacterCtrl : MonoBehaviour
 	{
 		
 		if (globalData.dataGlobal.rodzajItemu == "rakieta" || globalData.dataGlobal.rodzajItemu == "pistolet" || globalData.dataGlobal.rodzajItemu == "uzi" || globalData.dataGlobal.rodzajItemu == "mk4" || globalData.dataGlobal.rodzajItemu == "grenade" || globalData.dataGlobal.rodzajItemu == "hp") {
-			int rakietySveObj = PlayerPrefs.GetInt ("iloscRakiet") + ileDodac;
+			int rakietyObj = PlayerPrefs.GetInt ("iloscRakiet") + ileDodac;
 			if (czyToNagroda) {
 				nagrodyImg.sprite = imgItemu [0];
 				iloscNagrody.text = "x" + ileDodac;
 			} else {
 				rodzajItemu.sprite = imgItemu [0];
 				iloscItemu.text = "x" + ileDodac.ToString ();
-				dodajIzapiszItemUI (globalData.dataGlobal.rodzajItemu, rakietySveObj);
+				dodajIzapiszItemUI (globalData.dataGlobal.rodzajItemu, rakietyObj);
 			}
 			if (globalData.dataGlobal.rodzajItemu == "hp") {
 				rodzajItemu.sprite = imgItemu [5];

@@ -18,11 +18,11 @@ public class mojRobot : MonoBehaviour {
     public Transform pktWystrzalu;
     public GameObject rakieta, wrak;
     /// <summary>
-    /// przeciwnik is the chosen attacker index. przeciwnikInt marks that an index was picked for
-    /// the current attack and is cleared when attacking ends, so a new one is drawn next time.
+    /// przeciwnik is the chosen attacker index. przeciwnikWybrany marks that an index was picked
+    /// for the current attack and is cleared when attacking ends, so a new one is drawn next time.
     /// </summary>
     int przeciwnik;
-    bool przeciwnikInt;
+    bool przeciwnikWybrany;
 
     public List<GameObject> przeciwnicy;
 
@@ -68,19 +68,19 @@ public class mojRobot : MonoBehaviour {
             // Int Random.Range gives 1–4 on x and z, so the destination is chosen again each frame
             // inside a small box beside the player.
             nma.SetDestination(new Vector3(globalData.dataGlobal.graczGlowny.transform.position.x + Random.Range(1, 5), globalData.dataGlobal.graczGlowny.transform.position.y, globalData.dataGlobal.graczGlowny.transform.position.z + Random.Range(1, 5)));
-            if (przeciwnikInt)
+            if (przeciwnikWybrany)
             {
-                przeciwnikInt = false;
+                przeciwnikWybrany = false;
             }
         }
         else
         {
-            if (!przeciwnikInt)
+            if (!przeciwnikWybrany)
             {
                 // With an empty list Range(0, 0) returns 0; the Count checks below guard the
                 // indexing.
                 przeciwnik = Random.Range(0, globalData.dataGlobal.atakujaceMniePostacie.Count);
-                przeciwnikInt = !przeciwnikInt;
+                przeciwnikWybrany = !przeciwnikWybrany;
             }
             if (globalData.dataGlobal.atakujaceMniePostacie.Count > 0)
             {

@@ -32,23 +32,23 @@ public class rotateObj : MonoBehaviour {
 			if (!PlayerPrefs.HasKey (transform.tag)) {
 				PlayerPrefs.SetInt (transform.tag,1);
 			}
-            Transform min1 = bHUD.inventory.Find("left_side").Find("minerals");
-            for (int i = 0; i < min1.transform.childCount; i++)
+            Transform minerals = bHUD.inventory.Find("left_side").Find("minerals");
+            for (int i = 0; i < minerals.transform.childCount; i++)
             {
-                Transform thisMineralSlot2 = min1.transform.GetChild(i);
-                if (thisMineralSlot2.childCount == 0)
+                Transform mineralSlot = minerals.transform.GetChild(i);
+                if (mineralSlot.childCount == 0)
                 {
-                    allMineralsSlot.Add(thisMineralSlot2);
-                    allMineralTags.Add(thisMineralSlot2.tag);
+                    allMineralsSlot.Add(mineralSlot);
+                    allMineralTags.Add(mineralSlot.tag);
                 }
                 else
                 {
-                    allMineralsSlot.Add(thisMineralSlot2.GetChild(0));
-                    allMineralTags.Add(thisMineralSlot2.GetChild(0).tag);
+                    allMineralsSlot.Add(mineralSlot.GetChild(0));
+                    allMineralTags.Add(mineralSlot.GetChild(0).tag);
                 }
             }
-            for (int i = 0; i < min1.transform.childCount; i++) {
-				thisMineralSlot = min1.transform.GetChild (i);
+            for (int i = 0; i < minerals.transform.childCount; i++) {
+				thisMineralSlot = minerals.transform.GetChild (i);
 
 				if (thisMineralSlot.transform.childCount == 1) {
 					if (thisMineralSlot.transform.GetChild (0).tag == transform.tag) {
@@ -58,8 +58,8 @@ public class rotateObj : MonoBehaviour {
 				} else if (thisMineralSlot.transform.childCount == 0) {
 					if (allMineralTags.Contains(transform.tag))
                     {
-						Transform miner = allMineralsSlot.Find(obiekt => obiekt.tag == transform.tag);
-						miner.transform.GetComponent<dragItem>().activateCount();
+						Transform mineral = allMineralsSlot.Find(obiekt => obiekt.tag == transform.tag);
+						mineral.transform.GetComponent<dragItem>().activateCount();
 						break;
 					}
 					proxy = Instantiate (Resources.Load ("inventory/" + transform.tag)) as GameObject;

@@ -27,9 +27,9 @@ public class strzelaj : MonoBehaviour {
 			mainCharAnim.SetBool ("strzela", true);
 			InvokeRepeating ("koniecAnim", 0.1f, 0.05f);
 			animOdejmnij.Play ("anim_odejmnijRakiete");
-			int ilBool = ilosc - 1;
-			PlayerPrefs.SetInt ("iloscRakiet", ilBool);
-			iloscRakiet.text = "x" + ilBool.ToString ();
+			int nowaIlosc = ilosc - 1;
+			PlayerPrefs.SetInt ("iloscRakiet", nowaIlosc);
+			iloscRakiet.text = "x" + nowaIlosc.ToString ();
 			globalData.dataGlobal.mozeStrzelac = true;
 			if(mchctrl == null) {
 				mchctrl_multi.juzMozeStrzelac ();

@@ -19,7 +19,6 @@ public class strzelanieZkarabinu : MonoBehaviour
     public AudioClip[] gunSounds;
     public GameObject rakieta;
     public GameObject grenade;
-    bool isTrue = false;
     bool reloading = false;
     bool strzela = false;
     /// <summary>
@@ -129,8 +128,8 @@ public class strzelanieZkarabinu : MonoBehaviour
             if (ammo > 0)
             {
                 Transform pokWyst = weapons[3].transform.GetChild(0);
-                GameObject rakieta_ = Instantiate(rakieta, pokWyst.position, Quaternion.identity);
-                rakieta_.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
+                GameObject pocisk = Instantiate(rakieta, pokWyst.position, Quaternion.identity);
+                pocisk.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
                 ammo -= 1;
                 reloadFunc();
                 updateAmmoTxt();
@@ -141,8 +140,8 @@ public class strzelanieZkarabinu : MonoBehaviour
             if (ammo > 0)
             {
                 Transform pokWyst = weapons[4].transform.GetChild(0);
-                GameObject rakieta_ = Instantiate(grenade, pokWyst.position, Quaternion.identity);
-                rakieta_.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
+                GameObject pocisk = Instantiate(grenade, pokWyst.position, Quaternion.identity);
+                pocisk.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
                 ammo = ammo - 1;
                 updateAmmoTxt();
                 if (ammo == 0)
@@ -157,8 +156,8 @@ public class strzelanieZkarabinu : MonoBehaviour
             if (ammo > 0)
             {
                 Transform pokWyst = weapons[5].transform.GetChild(0);
-                GameObject rakieta_ = Instantiate(rakieta, pokWyst.position, Quaternion.identity);
-                rakieta_.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
+                GameObject pocisk = Instantiate(rakieta, pokWyst.position, Quaternion.identity);
+                pocisk.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
                 ammo -= 1;
                 reloadFunc();
                 updateAmmoTxt();
@@ -266,24 +265,24 @@ public class strzelanieZkarabinu : MonoBehaviour
         source.PlayOneShot(source.clip, 1f);
         if (other.tag == "mech")
         {
-            mechCtrl hp = other.GetComponent<mechCtrl>();
-            if (hp.mojeZdrowie > 0)
+            mechCtrl mech = other.GetComponent<mechCtrl>();
+            if (mech.mojeZdrowie > 0)
             {
-                hp.anim.Play("bazooka_dostal");
-                hp.mojeZdrowie -= UnityEngine.Random.Range(1, 8) * (bron + 1);
+                mech.anim.Play("bazooka_dostal");
+                mech.mojeZdrowie -= UnityEngine.Random.Range(1, 8) * (bron + 1);
             }
-            if (hp.mojeZdrowie <= 0)
+            if (mech.mojeZdrowie <= 0)
             {
                 other.tag = "Untagged";
                 globalData.dataGlobal.atakowanie = false;
                 globalData.dataGlobal.atakujaceMniePostacie.Remove(globalData.dataGlobal.atakujaceMniePostacie.Find(x => x == other));
-                hp.anim.Play("bazooka_koniecgry");
-                hp.StopAllCoroutines();
-                hp.GetComponent<SphereCollider>().enabled = false;
-                hp.transform.position = new Vector3(hp.transform.position.x, hp.transform.position.y - 1f, hp.transform.position.z);
-                hp.aSource.Stop();
-                hp.Invoke("zniszcz", 2.0f);
-                hp.aSource.PlayOneShot(hp.aClips[2], 1f);
+                mech.anim.Play("bazooka_koniecgry");
+                mech.StopAllCoroutines();
+                mech.GetComponent<SphereCollider>().enabled = false;
+                mech.transform.position = new Vector3(mech.transform.position.x, mech.transform.position.y - 1f, mech.transform.position.z);
+                mech.aSource.Stop();
+                mech.Invoke("zniszcz", 2.0f);
+                mech.aSource.PlayOneShot(mech.aClips[2], 1f);
                 globalData.dataGlobal.liczbaMechow -= 1;
                 globalData.dataGlobal.dodajMecha();
                 int wynik = PlayerPrefs.GetInt("aktualnyWynik") + 1;
@@ -292,7 +291,7 @@ public class strzelanieZkarabinu : MonoBehaviour
                 globalData.dataGlobal.dodajExp();
                 globalData.dataGlobal.atakujaceMniePostacie.RemoveAll(pustePostacie => pustePostacie == null);
             }
-            hp.ps.Stop();
+            mech.ps.Stop();
         }
         else if (other.tag == "robotGracza")
         {

@@ -13,8 +13,8 @@ public class tworcaMechow : MonoBehaviour {
 		for (int i = 0; globalData.dataGlobal.liczbaMechow < 17;i++) {
 			Transform miejsce = transform.GetChild(Random.Range(0,transform.childCount)).transform;
 			if (miejsce.childCount <= 0) {
-				GameObject pou = Instantiate (mech, miejsce.position, mech.transform.localRotation);
-				pou.transform.SetParent (miejsce);
+				GameObject nowyMech = Instantiate (mech, miejsce.position, mech.transform.localRotation);
+				nowyMech.transform.SetParent (miejsce);
 				globalData.dataGlobal.liczbaMechow++;
 			}
 		}

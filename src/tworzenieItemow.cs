@@ -63,8 +63,8 @@ public class tworzenieItemow : MonoBehaviour {
 						return;	
 					}
 				}
-				GameObject ee = Instantiate (items [i], t.position, Quaternion.identity);
-				ee.transform.parent = t;
+				GameObject item = Instantiate (items [i], t.position, Quaternion.identity);
+				item.transform.parent = t;
 				globalData.dataGlobal.liczbaItemow += 1;
 			}
 		}

@@ -72,7 +72,7 @@ public class zabierzObiekt : MonoBehaviour {
 
 			if (transform.tag != "hp")
 			{
-				int temp = 0;
+				int zapas = 0;
 				switch (transform.tag)
 				{
 					case "pistolet":
@@ -86,9 +86,9 @@ public class zabierzObiekt : MonoBehaviour {
 						}
 						else
 						{
-							temp = PlayerPrefs.GetInt("ammo_b_"+0) + 27;
-							temp =Mathf.Clamp(temp,0,36);
-							PlayerPrefs.SetInt("ammo_b_"+0,temp);
+							zapas = PlayerPrefs.GetInt("ammo_b_"+0) + 27;
+							zapas =Mathf.Clamp(zapas,0,36);
+							PlayerPrefs.SetInt("ammo_b_"+0,zapas);
 						}
 						updateAmmo();
 						}
@@ -103,9 +103,9 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_b_"+1) + 32;
-								temp =Mathf.Clamp(temp,0,96);
-								PlayerPrefs.SetInt("ammo_b_"+1,temp);
+								zapas = PlayerPrefs.GetInt("ammo_b_"+1) + 32;
+								zapas =Mathf.Clamp(zapas,0,96);
+								PlayerPrefs.SetInt("ammo_b_"+1,zapas);
 							}
 							updateAmmo();
 						}
@@ -120,9 +120,9 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_b_" + 2) + 30;
-								temp = Mathf.Clamp(temp, 0, 90);
-								PlayerPrefs.SetInt("ammo_b_" + 2, temp);
+								zapas = PlayerPrefs.GetInt("ammo_b_" + 2) + 30;
+								zapas = Mathf.Clamp(zapas, 0, 90);
+								PlayerPrefs.SetInt("ammo_b_" + 2, zapas);
 							}
 							updateAmmo();
 						}
@@ -137,9 +137,9 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-								temp = PlayerPrefs.GetInt("ammo_b_" + 3) + 5;
-								temp = Mathf.Clamp(temp, 0, 50);
-								PlayerPrefs.SetInt("ammo_b_" + 3, temp);
+								zapas = PlayerPrefs.GetInt("ammo_b_" + 3) + 5;
+								zapas = Mathf.Clamp(zapas, 0, 50);
+								PlayerPrefs.SetInt("ammo_b_" + 3, zapas);
 							}
 							updateAmmo();
 						}
@@ -154,9 +154,9 @@ public class zabierzObiekt : MonoBehaviour {
 							}
 							else
 							{
-							temp = PlayerPrefs.GetInt("ammo_b_"+4) + 5;
-							temp =Mathf.Clamp(temp,0,10);
-							PlayerPrefs.SetInt("ammo_b_"+4,temp);
+							zapas = PlayerPrefs.GetInt("ammo_b_"+4) + 5;
+							zapas =Mathf.Clamp(zapas,0,10);
+							PlayerPrefs.SetInt("ammo_b_"+4,zapas);
 							}
 							updateAmmo();
 						}
