@@ -46,7 +46,8 @@ namespace UnityEngine
             Random.InitState(0); axes.Clear();
             ResetPhysics(); ResetInput();
         }
-        // Hooks the other parts of the stand-in fill: physics (Space) and the touch screen (Input).
+        // Hooks the other parts of the stand-in fill: the physics step (PhysicsWorld.cs) and the
+        // touch screen (Touch.cs).
         static partial void ResetPhysics();
         static partial void ResetInput();
         static partial void PhysicsStep();

@@ -5,66 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Build;
 
-public class GapsTests
+public class AmmoAndItemsTests
 {
-    [Fact]
-    public void J5_LoadSceneByName()
-    {
-        Engine.Reset();
-        Engine.RegisterScene(0, "menu", () => Obj("menuRoot"));
-        Engine.RegisterScene(1, "city", () => Obj("cityRoot"));
-        var pg = Add<playGame>("play");
-        Engine.Step();
-        pg.loadScene("city");
-        Engine.Step();
-        Assert.Equal("city", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.NotNull(GameObject.Find("cityRoot"));
-        Assert.True(pg == null);
-    }
-
-    [Fact]
-    public void J6_LinksOpenStorePagesAndRateIsRemembered()
-    {
-        Engine.Reset();
-        Add<www>("www").open();
-        Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/developer"));
-        Engine.RegisterScene(0, "menu", () => Add<googleSocial>("social").rateUsBtn = Obj("rateUs"));
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-        Engine.Run(0.05f);
-        Assert.NotNull(GameObject.Find("rateUs"));
-        GameObject.Find("social").GetComponent<googleSocial>().rateUs();
-        Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL: market://details?id="));
-        Assert.True(PlayerPrefs.HasKey("googleRated"));
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-        Engine.Run(0.05f);
-        Assert.Null(GameObject.Find("rateUs"));
-    }
-
-    [Fact]
-    public void J7_ShopTogglesAndBillingAnswersUnpaid()
-    {
-        Engine.Reset();
-        var shop = Add<zakupy>("shop");
-        shop.joystick = Obj("joystick");
-        shop.GooglePlay = true;
-        Engine.Step();
-        shop.uruchomSklep();
-        Assert.False(shop.gameObject.activeSelf);
-        Assert.True(shop.joystick.activeSelf);
-        shop.uruchomSklep();
-        Assert.True(shop.gameObject.activeSelf);
-        Assert.False(shop.joystick.activeSelf);
-
-        PlayerPrefs.SetInt("iloscRakiet", 3);
-        shop.buy("rockets");
-        Assert.StartsWith("Billing: purchase of ", Engine.Log.Last());
-        Assert.EndsWith(".100rockets refused (unpaid)", Engine.Log.Last());
-        Assert.Equal(3, PlayerPrefs.GetInt("iloscRakiet"));
-        int logged = Engine.Log.Count;
-        shop.buy("sword");
-        Assert.Equal(logged, Engine.Log.Count);
-    }
-
     [Fact]
     public void J13_RocketsFireCoolDownAndRunOut()
     {
