@@ -18,7 +18,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	RaycastHit hit;
 
 	public static bool placeHere;
-	builderHUD sound; 
+	builderHUD bHUD; 
     bool tagFliped;
     int proxyNewID;
     string itemToBuild;
@@ -28,7 +28,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     void OnEnable()
     {
         gameCtrl = GameObject.FindGameObjectWithTag("gameCtrl");
-        sound = gameCtrl.GetComponent<builderHUD>();
+        bHUD = gameCtrl.GetComponent<builderHUD>();
     }
 
     #region IBeginDragHandler implementation
@@ -55,7 +55,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                         gR = proxy.GetComponent<gridRays>();
                         gR.enabled = true;
 						created = true;
-						StartCoroutine (sound.audioManager ("spring", 0f)); //obsluga dzwiekow
+						StartCoroutine (bHUD.audioManager ("spring", 0f)); //obsluga dzwiekow
 
 			}
 		}
@@ -68,7 +68,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                 int idObject = objectHit.GetInstanceID();
                 if (idObject != proxyNewID)
                 {
-                    StartCoroutine(sound.audioManager("changeItemPos", 0f));
+                    StartCoroutine(bHUD.audioManager("changeItemPos", 0f));
                     proxyNewID = idObject;
                 }
             }
@@ -124,7 +124,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
                 objRenderer.enabled = false;
 
             }
-            StartCoroutine(sound.audioManager("builded", 0f));
+            StartCoroutine(bHUD.audioManager("builded", 0f));
             if (proxy.GetComponent<CapsuleCollider>() != null)
                 proxy.GetComponent<CapsuleCollider>().enabled = true;
             else if(proxy.GetComponent<BoxCollider>() != null)
